@@ -1,6 +1,5 @@
 using LitJson;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Holds national power as the average of regional local power.

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Linq;
 using LitJson;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// A region's support, opposition and power, advanced each tick and kept within 0 to 1.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Tracks revolution momentum, fills its gauge and flames, and runs the confirmation flow.
