@@ -57,11 +57,15 @@ public static class Program {
 		return GameObject.Find("Canvas").GetComponentsInChildren<T>().Where(c => c.name == name && c.gameObject.activeInHierarchy).ToArray();
 	}
 
+	static bool Pressable(Button button){
+		Image image = button.GetComponent<Image>();
+		return button.enabled && button.interactable && (!image || image.enabled);
+	}
+
 	/// <summary>Presses the Button of the active object of that name, if it is enabled, interactable and shown.</summary>
 	static string Tap(string name){
 		foreach(Button button in Active<Button>(name)){
-			Image image = button.GetComponent<Image>();
-			if(!button.enabled || !button.interactable || (image && !image.enabled)) return name + " can't be tapped now";
+			if(!Pressable(button)) return name + " can't be tapped now";
 			button.onClick.Invoke();
 			return string.Empty;
 		}
@@ -85,23 +89,29 @@ public static class Program {
 		return string.Empty;
 	}
 
+	/// <summary>A text's text, or the name of an image's sprite.</summary>
+	static string Said(Graphic g){
+		return g is Text t ? t.text : ((Image)g).sprite ? ((Image)g).sprite.name : string.Empty;
+	}
+
 	static bool OnScreen(Component c){
 		return c.gameObject.activeInHierarchy && Mathf.Abs(c.transform.position.x) <= Screen.width / 2;
 	}
 
 	/// <summary>
-	/// The active texts on screen, each as parent/name: text; then the pins on the map and the
-	/// animations that are on.
+	/// The active texts and pictures on screen, each as parent/name: text; then the pins on the map, the
+	/// buttons that can be tapped and the animations that are on.
 	/// </summary>
 	public static string Show(){
 		GameObject canvas = GameObject.Find("Canvas");
-		var lines = canvas.GetComponentsInChildren<Text>()
-			.Where(t => t.enabled && OnScreen(t) && t.text.Length > 0)
-			.Select(t => t.transform.parent.name + "/" + t.name + ": " + t.text.Replace("\n", " / "));
+		var lines = canvas.GetComponentsInChildren<Graphic>()
+			.Where(g => g.enabled && OnScreen(g) && Said(g).Length > 0)
+			.Select(g => g.transform.parent.name + "/" + g.name + ": " + Said(g).Replace("\n", " / "));
 		var pins = new[] { "Pin", "ProtestPin", "Event" }.SelectMany(tag => GameObject.FindGameObjectsWithTag(tag).Where(g => OnScreen(g.transform)).Select(g => tag + " " + g.name));
 		var animations = canvas.GetComponentsInChildren<Animator>().Where(OnScreen)
 			.SelectMany(a => new[] { "ON", "IN", "intro", "Jump" }.Where(a.GetBool).Select(p => a.name + " " + p).Append(a.GetInteger("State") > 0 ? a.name + " State " + a.GetInteger("State") : null))
 			.Where(s => s != null);
-		return string.Join("\n", lines.Concat(pins).Append("on: " + string.Join(", ", animations)));
+		var buttons = canvas.GetComponentsInChildren<Button>().Where(b => OnScreen(b) && Pressable(b)).Select(b => b.name);
+		return string.Join("\n", lines.Concat(pins).Append("tap: " + string.Join(", ", buttons)).Append("on: " + string.Join(", ", animations)));
 	}
 }

@@ -94,7 +94,7 @@ public static class Scene {
 
 	static readonly string[] starterTechs = { "Time for Change", "Free Healthcare", "Tax Cuts", "Veterans Fund", "Police Overtime", "Wire Tapping", "Protection Rackets", "Gagging Orders", "Church Donations" };
 
-	static readonly string[] tips = { "Support", "SupportA", "SupportB", "Backing", "BackingBoost", "BackingBoostA", "BackingBoostB", "PowerConversion", "PowerIncrement", "PowerBoost", "Opposition", "GovernmentTip", "InfluenceTip", "RevolutionTip" };
+	static readonly string[] rewardTips = { "Support", "SupportA", "SupportB", "Backing", "BackingBoost", "BackingBoostA", "BackingBoostB", "PowerConversion", "PowerIncrement", "PowerBoost", "Opposition", "GovernmentTip", "InfluenceTip", "RevolutionTip" };
 
 	static readonly string[] choiceIcons = { "majority", "nationalist", "socialist", "capitalist", "army", "police", "security", "media", "church", "crime", "neutral" };
 
@@ -145,7 +145,7 @@ public static class Scene {
 			return step;
 		}).ToArray();
 
-		foreach(string tip in tips){
+		foreach(string tip in rewardTips){
 			TriggerTip t = Child(canvas, tip).AddComponent<TriggerTip>();
 			t.gameObject.AddComponent<Button>().onClick.AddListener(t.Tap);
 		}
@@ -155,6 +155,7 @@ public static class Scene {
 			Fill(c);
 		}
 		Get<Election>().IntroText.text = "The polls are open. The nation chooses its house.";
+		Get<Tips>().demandText.text = "Demands:";
 		Get<Name>().inputField.textComponent = Get<Name>().inputName;
 		Get<Difficulty>().easyText.text = "Easy";
 		Get<Difficulty>().mediumText.text = "Medium";
@@ -164,6 +165,13 @@ public static class Scene {
 		foreach(string confirm in new[] { "confirm", "policyConfirm", "controlConfirm" }){
 			Field("TechControl." + confirm).AddComponent<Image>();
 		}
+		Tips tips = Get<Tips>();
+		for(int i = 0; i < 3; i++){
+			foreach(Image image in new[] { tips.tipIcons[i], tips.frameControl[i], tips.framePolicy[i] }){
+				image.transform.SetParent(tips.tipIconsGroups[i].transform, false);
+			}
+		}
+		Field("TechControl.TechPanel").SetActive(false);
 		WireToggles(Get<Difficulty>());
 
 		canvas.AddComponent<Game>();

@@ -218,6 +218,9 @@ public class DecisionControl: MonoBehaviour
 				crisisTriggered[i] = true;
 			}
 		}
+		// Decision pins open through Create too, so the decisions are read again unless a crisis
+		// opened.
+		if(crisesOn) ChoiceConfigs = DecisionConfigs;
 	}
 	
 	/// <summary>
@@ -230,14 +233,13 @@ public class DecisionControl: MonoBehaviour
 		int i = Random.Range(0, decisionTriggered.Length);
 		
 		
-		// An already triggered decision skips the check, so trigger keeps its earlier value and
-		// the entry can be shown again.
+		// An already triggered decision skips the check and is not shown again.
 		if(!decisionTriggered[i])
 		{
 			checkConditions(i);
 		}
 		
-		if(trigger)
+		if(trigger && !decisionTriggered[i])
 		{
 			CreateDecision(i);
 		}
@@ -403,8 +405,7 @@ public class DecisionControl: MonoBehaviour
 	
 	/// <summary>
 	/// Returns Op2 if condition set conditions is met, and Op1 otherwise. So A is option 0 or 1,
-	/// and B is option 2 or 3. The first threshold block reads ChoiceConfigs, but the keyword
-	/// checks always read DecisionConfigs.
+	/// and B is option 2 or 3. Thresholds and keywords are read from ChoiceConfigs.
 	/// </summary>
 	int Options(int Op1, int Op2, int conditions, int i)
 	{
@@ -422,48 +423,48 @@ public class DecisionControl: MonoBehaviour
 		   TechControl.criminalControl >= float.Parse(ChoiceConfigs["Decisions"][i]["crime"][conditions].ToString()) &&
 		   TechControl.ControlCount >= float.Parse(ChoiceConfigs["Decisions"][i]["control"][conditions].ToString()))
 		{
-			if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "-1")
+			if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "-1")
 			{
 				optionNum = Op2;
 			}
 			else
 			{
-				if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "majority" && Support.SupportAmount > Support.OppositionAmount)
+				if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "majority" && Support.SupportAmount > Support.OppositionAmount)
 				{
 					optionNum = Op2;
 				}
 			
-				if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "close election" && Election.period - Election.count <=10f && Support.SupportAmount > Support.OppositionAmount -0.05f && Support.SupportAmount < Support.OppositionAmount +0.05f)
+				if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "close election" && Election.period - Election.count <=10f && Support.SupportAmount > Support.OppositionAmount -0.05f && Support.SupportAmount < Support.OppositionAmount +0.05f)
 				{
 					optionNum = Op2;
 				}
 			
-				if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "high backing" && Influence.Growth >= 1f)
+				if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "high backing" && Influence.Growth >= 1f)
 				{//influence boost
 					optionNum = Op2;
 				}
 			
-				if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "noNationalist" && Ideology.nationalismCount < 1 && Support.SupportAmount > Support.OppositionAmount)
+				if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "noNationalist" && Ideology.nationalismCount < 1 && Support.SupportAmount > Support.OppositionAmount)
 				{
 					optionNum = Op2;
 				}
 			
-				if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "Gagging Orders" && Influence.Amount >= GameObject.Find("Gagging Orders").GetComponent<Tech>().influenceCost)
+				if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "Gagging Orders" && Influence.Amount >= GameObject.Find("Gagging Orders").GetComponent<Tech>().influenceCost)
 				{
 					optionNum = Op2;
 				}
 			
-				if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "Wire Tapping" && GameObject.Find("Wire Tapping").GetComponent<Tech>().got)
+				if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "Wire Tapping" && GameObject.Find("Wire Tapping").GetComponent<Tech>().got)
 				{
 					optionNum = Op2;
 				}
 			
-				if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "Protection Rackets" && GameObject.Find("Protection Rackets").GetComponent<Tech>().got)
+				if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "Protection Rackets" && GameObject.Find("Protection Rackets").GetComponent<Tech>().got)
 				{
 					optionNum = Op2;
 				}
 			
-				if(DecisionConfigs["Decisions"][i]["keyword"][conditions].ToString() == "Personal Boydguard" && GameObject.Find("Personal Bodyguard").GetComponent<Tech>().got)
+				if(ChoiceConfigs["Decisions"][i]["keyword"][conditions].ToString() == "Personal Boydguard" && GameObject.Find("Personal Bodyguard").GetComponent<Tech>().got)
 				{
 					optionNum = Op2;
 				}	
@@ -824,6 +825,7 @@ public class DecisionControl: MonoBehaviour
 
 		crisesOn=true;
 		decisionsOn=true;
+		ChoiceConfigs = DecisionConfigs;
 
 		DecisionPanel.SetActive(false);
 		Tick.pause = false;

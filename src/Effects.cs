@@ -51,9 +51,8 @@ public class Effects : MonoBehaviour
 			fadeState.a -= Time.deltaTime;
 			fadeImage.color = fadeState;
 
-			// The panel hides only when alpha goes below zero. If it lands exactly on 0, the loop
-			// ends with the panel still active.
-			if(fadeImage.color.a<0)
+			// The panel hides once alpha reaches zero, also when it lands exactly on 0.
+			if(fadeImage.color.a<=0)
 			{
 				fadePanel.SetActive(false);
 			}

@@ -342,6 +342,8 @@ public class Ending : MonoBehaviour
 		{
 			region.localOpposition = 1f - region.localSupport;
 		}
+		// The national figures are taken from the forced regional values, not from the last tick.
+		Support.Calculate();
 		Revolution.percent = 0.75f;
 		Revolution.instance.Effect = 0.75f;
 		// The test revolution uses a fixed 0.75 strength, so support must beat opposition by that

@@ -108,6 +108,8 @@ public class Revolution : MonoBehaviour {
 
 	public void PrepRevolution () {
 		techcontrol.Close();
+		// Close asks SnapPanel to unpause on reaching the map; the confirm keeps the game paused.
+		SnapPanel.instance.MovingToMap = false;
 		confirmPanel.SetActive(true);
 		print("revolution");
 		

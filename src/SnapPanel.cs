@@ -144,9 +144,9 @@ public class SnapPanel : MonoBehaviour
 
         }
             // Parallax: the panel's offset from the map position is scaled by 0.24119948 and by
-            // 16/9 times the screen aspect. At 16:9 that factor is 1, so a panel 100 units off
-            // gives a frame shift of about -24.1.
-            Vector2 newPosition=new Vector2(-(0.24119948f) * (panel.anchoredPosition.x + 1534f) * 16f/9f * (1f* Screen.width/Screen.height), frameStart.y);
+            // 16/9 times height/width. At 16:9 that factor is 1, so a panel 100 units off gives a
+            // frame shift of about -24.1.
+            Vector2 newPosition=new Vector2(-(0.24119948f) * (panel.anchoredPosition.x + 1534f) * 16f/9f * (1f* Screen.height/Screen.width), frameStart.y);
             frame.anchoredPosition=newPosition;
 
     }

@@ -485,6 +485,8 @@ public class Tech: MonoBehaviour {
         }
 
 
+        // Got is set before the refreshes below, so this tech shows as owned.
+        got=true;
         // Repeats the unlock pass, then refreshes the techs of the same type so newly known ones
         // appear.
         foreach(Tech t in Game.techs)
@@ -508,9 +510,7 @@ public class Tech: MonoBehaviour {
         Refresh();
         TechControl.instance.myTech=null;
 
-        // Got is set only after the refreshes above, so this tech's own Refresh still saw it as
-        // not owned. The save happens last and captures the final state.
-        got=true;
+        // The save happens last and captures the final state.
         TechControl.instance.confirm.SetActive(false);
         TechControl.instance.activated.SetActive(true);
         Game.SaveGame();
