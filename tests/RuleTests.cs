@@ -41,7 +41,7 @@ public class DecisionRules {
 	static void AssertOpensItsDecision(Decision pin){
 		Play.Do("tap " + pin.name);
 		Assert.Equal(Play.Data("DecisionConfigs")["Decisions"][pin.i]["title"].ToString(), DecisionControl.instance.titleText.text);
-		Play.Do("DecisionControl.DecisionTime", "DecisionControl.chooseOptionA");
+		Play.Do("DecisionControl.DecisionTime", "DecisionControl.chooseOptionB");
 	}
 
 	[Fact]
