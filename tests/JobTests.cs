@@ -15,7 +15,7 @@ public class JobTests {
 	public void FirstStartResetsSavesAndShowsTheStartScreen(){
 		Play.Start();
 		Assert.Contains("\"gamesPlayed\":\"0\"", Saved);
-		Assert.True(Load.instance.startScreen.activeSelf);
+		Assert.True(Load.instance.startScreen.activeInHierarchy);
 		Assert.True(Tutorial.instance.runTutorial);
 		Assert.True(Game.mediumLocked && Game.hardLocked);
 		Assert.Contains("startScreen/easyText: Easy", Play.Do("show"));
@@ -41,7 +41,7 @@ public class JobTests {
 		Assert.True(Play.Find<Tech>("Tax Cuts").got);
 		Assert.True(Play.Find<Tech>("Free Trade").known);
 		Assert.Equal(demands, Play.Find<Region>("Palm Coast").demands);
-		Assert.False(Load.instance.startScreen.activeSelf);
+		Assert.False(Load.instance.startScreen.activeInHierarchy);
 		Play.Do("SnapPanel.ScrollToMap", "wait 4");
 		Assert.True(Game.Day > day);
 	}
@@ -57,12 +57,12 @@ public class JobTests {
 		Play.Do("type inputName Freedom Front", "Name.Edit", "Name.Close");
 		Assert.Equal("Freedom Front", Name.partyName);
 		Assert.True(Game.gameInProgress);
-		Assert.True(Tutorial.instance.tutorialPanel.activeSelf);
+		Assert.True(Tutorial.instance.tutorialPanel.activeInHierarchy);
 		Assert.True(Tick.pause);
 
 		Play.Start();
 		Play.Do("Load.tutorialToggle", "Load.tutorialToggle", "Name.Open", "Name.Close", "wait 2");
-		Assert.False(Tutorial.instance.tutorialPanel.activeSelf);
+		Assert.False(Tutorial.instance.tutorialPanel.activeInHierarchy);
 		Assert.Equal(2, Game.Day);
 	}
 
@@ -182,9 +182,9 @@ public class JobTests {
 		Assert.Contains("panelText: This will increase your SUPPORT", Play.Do("Tooltip.RewardTip Support", "show"));
 		Assert.True(Tick.pause);
 		Play.Do("Tooltip.RegionDemandOff");
-		Assert.False(Tick.pause || Tooltip.instance.panel.activeSelf);
+		Assert.False(Tick.pause || Tooltip.instance.panel.activeInHierarchy);
 		Assert.Contains("Get it from the CONTROL menu", Play.Do("Tooltip.RewardTip Gagging Orders", "show"));
-		Assert.True(Tooltip.instance.controlArrow.activeSelf);
+		Assert.True(Tooltip.instance.controlArrow.activeInHierarchy);
 		Play.Do("Tooltip.RegionDemandOff", "tap InfluenceTip");
 		Assert.Equal("Use INFLUENCE to endorse POLICIES and CONTROL measures", Tooltip.instance.panelText.text);
 		Play.Do("Tooltip.RegionDemandOff", "Tooltip.RewardTip No Such Thing");
@@ -212,7 +212,7 @@ public class JobTests {
 		float growth = Support.SupportGrowth;
 		Play.Do("DecisionControl.chooseOptionA");
 		Assert.Equal(growth + float.Parse(entry["supportGrowth"][a].ToString()) / 100, Support.SupportGrowth, 5);
-		Assert.False(control.DecisionPanel.activeSelf || Tick.pause);
+		Assert.False(control.DecisionPanel.activeInHierarchy || Tick.pause);
 		Assert.Contains("\"decisionsTriggered\":\"" + new string('0', i) + "1", Saved);
 		for(int d = 0; d < control.decisionTriggered.Length; d++) control.decisionTriggered[d] = true;
 		Play.Do("DecisionControl.MoveEventSlider 1", "wait 2");
@@ -225,7 +225,7 @@ public class JobTests {
 		Influence.Increase(21);
 		Play.Do("SnapPanel.ScrollToControl", "wait 1", "tap Veterans Fund", "tap controlActionButton", "tap Police Overtime", "tap controlActionButton", "SnapPanel.ScrollToMap", "wait 3");
 		DecisionControl control = DecisionControl.instance;
-		Assert.True(control.DecisionPanel.activeSelf && Tick.pause);
+		Assert.True(control.DecisionPanel.activeInHierarchy && Tick.pause);
 		Assert.Equal("Press Exposé", control.titleText.text);
 		Play.Do("DecisionControl.DecisionTime");
 		Assert.Equal("Buy the paper", control.optionA.text);
@@ -241,14 +241,14 @@ public class JobTests {
 		Influence.Increase(10);
 		Revolution.instance.Effect = 0.999f;
 		Play.Do("wait 2");
-		Assert.True(Events.instance.EventPanel.activeSelf && Tick.pause);
+		Assert.True(Events.instance.EventPanel.activeInHierarchy && Tick.pause);
 		Play.Do("wait 5");
 		Assert.Contains("descriptionText: " + Play.Data("EventConfigs")["Time for Change"][0]["description"], Play.Do("show"));
 		float growth = Influence.Growth;
 		Play.Do("Events.accept");
 		Assert.Equal(5, Influence.Amount);
 		Assert.Equal(growth + 0.1f, Influence.Growth, 5);
-		Assert.False(Events.instance.EventPanel.activeSelf || Tick.pause);
+		Assert.False(Events.instance.EventPanel.activeInHierarchy || Tick.pause);
 	}
 
 	[Fact]
@@ -263,7 +263,7 @@ public class JobTests {
 		Assert.Contains("Description: " + Play.Data("EventConfigs")[result][0]["description"], Play.Do("show"));
 		Play.Do("Election.accept");
 		Assert.Equal(int.Parse(Play.Data("EventConfigs")[result][0]["level"].ToString()), Game.govLevel);
-		Assert.False(Tick.pause || Election.instance.SummaryPanel.activeSelf);
+		Assert.False(Tick.pause || Election.instance.SummaryPanel.activeInHierarchy);
 		Assert.Equal(0, Election.count);
 	}
 
@@ -303,9 +303,9 @@ public class JobTests {
 	public void TheRevolutionEndsWithTheStoryAndTheTally(){
 		Play.NewGame();
 		Play.Do("Revolution.Confirm");
-		Assert.True(Revolution.instance.confirmPanel.activeSelf && Revolution.instance.declineButton.activeSelf && Tick.pause);
+		Assert.True(Revolution.instance.confirmPanel.activeInHierarchy && Revolution.instance.declineButton.activeInHierarchy && Tick.pause);
 		Play.Do("Revolution.Cancel");
-		Assert.False(Revolution.instance.confirmPanel.activeSelf || Tick.pause);
+		Assert.False(Revolution.instance.confirmPanel.activeInHierarchy || Tick.pause);
 		Win();
 		Assert.StartsWith(Play.Data("Ending")["Nationalism"][0].ToString(), Ending.instance.outcome.text);
 		Assert.Equal("You Won!!!", CalcEnding.instance.Outcome.text);
@@ -315,7 +315,7 @@ public class JobTests {
 		Assert.False(Game.mediumLocked);
 		Play.Do("Ending.share");
 		Assert.False(Game.gameInProgress);
-		Assert.True(Post.instance.funPanel.activeSelf);
+		Assert.True(Post.instance.funPanel.activeInHierarchy);
 		Assert.Contains("\"gameInProgress\":\"0\"", Saved);
 	}
 
@@ -325,12 +325,12 @@ public class JobTests {
 		StringWriter said = new StringWriter();
 		Console.SetOut(said);
 		Play.Do("Post.ShareToTwitter", "Post.ShareToFacebook", "Post.Email");
-		Assert.True(Post.instance.emailPanel.activeSelf && !Post.instance.funPanel.activeSelf);
+		Assert.True(Post.instance.emailPanel.activeInHierarchy && !Post.instance.funPanel.activeInHierarchy);
 		Play.Do("Post.EmailYes", "Post.Rate");
-		Assert.True(Post.instance.ratePanel.activeSelf && !Post.instance.emailPanel.activeSelf);
+		Assert.True(Post.instance.ratePanel.activeInHierarchy && !Post.instance.emailPanel.activeInHierarchy);
 		Play.Do("Post.RateYes");
 		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-		Assert.False(Post.instance.ratePanel.activeSelf);
+		Assert.False(Post.instance.ratePanel.activeInHierarchy);
 		Assert.Contains("OpenURL https://twitter.com/intent/tweet?text=" + WWW.EscapeURL(Post.Body), said.ToString());
 		Assert.Contains("&name=" + WWW.EscapeURL("Revolution in Concordia! Freedom Front crushed dissent in "), said.ToString());
 		Assert.Contains("OpenURL mailto:", said.ToString());
@@ -344,10 +344,10 @@ public class JobTests {
 		Assert.True(keys.got[0]);
 		Assert.Contains("KeystotheCountry0", File.ReadAllLines(Path.Combine(Application.dataPath, "Social.txt")));
 		Play.Do("Load.achieveOpen");
-		Assert.True(Load.instance.achievementPanel.activeSelf && keys.trophy[0].enabled && !keys.trophy[1].enabled);
+		Assert.True(Load.instance.achievementPanel.activeInHierarchy && keys.trophy[0].enabled && !keys.trophy[1].enabled);
 		Assert.False(AchievementControl.instance.achievements.Single(a => a.name == "Dictator for Life").trophy[0].enabled);
 		Play.Do("Load.achieveClose");
-		Assert.False(Load.instance.achievementPanel.activeSelf);
+		Assert.False(Load.instance.achievementPanel.activeInHierarchy);
 		StringWriter said = new StringWriter();
 		Console.SetOut(said);
 		Play.Do("AchievementControl.ShowLeaderboard");
@@ -362,12 +362,12 @@ public class JobTests {
 	public void SettingsPauseResumeAndRestart(){
 		Play.NewGame();
 		Play.Do("wait 3", "Settings.Open");
-		Assert.True(Settings.instance.SettingsPanel.activeSelf && Tick.pause);
+		Assert.True(Settings.instance.SettingsPanel.activeInHierarchy && Tick.pause);
 		Play.Do("Settings.Resume");
-		Assert.False(Settings.instance.SettingsPanel.activeSelf || Tick.pause);
+		Assert.False(Settings.instance.SettingsPanel.activeInHierarchy || Tick.pause);
 		Play.Do("Settings.Open", "Settings.Reset");
-		Assert.True(Load.instance.startScreen.activeSelf && Tick.pause);
-		Assert.False(Game.gameInProgress || Settings.instance.SettingsPanel.activeSelf);
+		Assert.True(Load.instance.startScreen.activeInHierarchy && Tick.pause);
+		Assert.False(Game.gameInProgress || Settings.instance.SettingsPanel.activeInHierarchy);
 		Assert.Equal(0, Game.Day);
 		Assert.Contains("\"gameInProgress\":\"0\"", Saved);
 	}
@@ -376,17 +376,17 @@ public class JobTests {
 	public void TheTestEndingScreenForcesValuesAndOpensTheConfirm(){
 		Play.NewGame();
 		Play.Do("Settings.Open", "Ending.TestEnding");
-		Assert.True(Ending.instance.testEndingPanel.activeSelf);
+		Assert.True(Ending.instance.testEndingPanel.activeInHierarchy);
 		Play.Do("Ending.BacktoSettings");
-		Assert.False(Ending.instance.testEndingPanel.activeSelf);
+		Assert.False(Ending.instance.testEndingPanel.activeInHierarchy);
 		Play.Do("Ending.TestEnding", "Ending.MoveSupportSlider 0.8", "Ending.MoveArmySlider 2", "Ending.MoveIdeologySlider 2");
 		string shown = Play.Do("show");
 		Assert.Contains("SupportSliderText: " + 0.8f.ToString("P"), shown);
 		Assert.Contains("IdeologySliderText: CAP", shown);
 		Assert.Equal(12, Ideology.capitalismCount);
 		Play.Do("Ending.Test");
-		Assert.True(Revolution.instance.confirmPanel.activeSelf);
-		Assert.False(Ending.instance.testEndingPanel.activeSelf || Settings.instance.SettingsPanel.activeSelf);
+		Assert.True(Revolution.instance.confirmPanel.activeInHierarchy);
+		Assert.False(Ending.instance.testEndingPanel.activeInHierarchy || Settings.instance.SettingsPanel.activeInHierarchy);
 		Assert.Equal(Support.SupportAmount * 0.75f, Revolution.SupportTotal);
 		Assert.Equal(2, TechControl.ControlCount);
 	}
@@ -413,13 +413,13 @@ public class JobTests {
 	public void TheFoxBarksOnEnteringAScreenAndStops(){
 		Play.NewGame();
 		Play.Do("SnapPanel.ScrollToPolicy", "wait 3");
-		Assert.True(Barks.instance.foxGroupPolicy.activeSelf);
+		Assert.True(Barks.instance.foxGroupPolicy.activeInHierarchy);
 		JsonData talk = Play.Data("Fox")["Talk"];
 		Assert.Contains(Barks.instance.barkTextPolicy.text, Enumerable.Range(0, talk.Count).Select(i => talk[i].ToString()));
 		Play.Do("Barks.Stop");
-		Assert.False(Barks.instance.foxGroupPolicy.activeSelf);
+		Assert.False(Barks.instance.foxGroupPolicy.activeInHierarchy);
 		Play.Do("SnapPanel.ScrollToMap", "wait 2", "SnapPanel.ScrollToControl", "wait 1");
-		Assert.True(Barks.instance.foxGroupControl.activeSelf);
+		Assert.True(Barks.instance.foxGroupControl.activeInHierarchy);
 	}
 
 	[Fact]
@@ -442,24 +442,24 @@ public class JobTests {
 	public void TheFadePanelShowsAndFadesOut(){
 		Play.NewGame();
 		Play.Start(keep: true);
-		Assert.True(Effects.instance.fadePanel.activeSelf);
+		Assert.True(Effects.instance.fadePanel.activeInHierarchy);
 		Play.Do("wait 2");
-		Assert.False(Effects.instance.fadePanel.activeSelf);
+		Assert.False(Effects.instance.fadePanel.activeInHierarchy);
 		Play.Do("Effects.Fade");
-		Assert.True(Effects.instance.fadePanel.activeSelf && Effects.instance.fadeImage.color.a < 1);
+		Assert.True(Effects.instance.fadePanel.activeInHierarchy && Effects.instance.fadeImage.color.a < 1);
 		Play.Do("wait 2");
-		Assert.False(Effects.instance.fadePanel.activeSelf);
+		Assert.False(Effects.instance.fadePanel.activeInHierarchy);
 	}
 
 	static string Step { get { return Tutorial.instance.steps[Tutorial.instance.tutorialStep].name; } }
 
 	/// <summary>Taps every influence pin until nothing is left but the tutorial's break.</summary>
 	static void CollectUntilBreak(){
-		for(int t = 0; t < 400 && !Tutorial.instance.tutorialPanel.activeSelf; t++){
+		for(int t = 0; t < 400 && !Tutorial.instance.tutorialPanel.activeInHierarchy; t++){
 			foreach(GameObject pin in GameObject.FindGameObjectsWithTag("Pin")) Play.Do("tap " + pin.name);
 			Play.Do("wait 1");
 		}
-		Assert.True(Tutorial.instance.tutorialPanel.activeSelf && Tick.pause);
+		Assert.True(Tutorial.instance.tutorialPanel.activeInHierarchy && Tick.pause);
 	}
 
 	/// <summary>Moves the tutorial on n times, each once its text has typed out.</summary>
@@ -484,7 +484,7 @@ public class JobTests {
 		Assert.Equal("Time for Change", TechControl.instance.detailsTitle.text);
 		Next(2);
 		Assert.True(Play.Find<Tech>("Time for Change").got);
-		Assert.False(Tutorial.instance.tutorialPanel.activeSelf || Tick.pause);
+		Assert.False(Tutorial.instance.tutorialPanel.activeInHierarchy || Tick.pause);
 
 		Play.Do("wait 1", "SnapPanel.ScrollToPolicy", "wait 1", "tap Flag in Every School", "tap policyActionButton", "SnapPanel.ScrollToMap", "wait 1");
 		CollectUntilBreak();
@@ -501,7 +501,7 @@ public class JobTests {
 		Assert.False(Tick.pause);
 
 		Play.Do("wait 92");
-		Assert.True(Tutorial.instance.tutorialPanel.activeSelf && Election.count > 90);
+		Assert.True(Tutorial.instance.tutorialPanel.activeInHierarchy && Election.count > 90);
 		Next(3);
 		Play.Do("wait 95", "Election.electionCount", "wait 3", "Election.closeElection", "wait 8", "Election.accept");
 

@@ -161,11 +161,11 @@ public class EndingRules {
 		Play.NewGame();
 		foreach(Region r in Game.regions) r.localSupport = 0;
 		Play.Do("wait 3");
-		Assert.False(Revolution.instance.confirmPanel.activeSelf);
+		Assert.False(Revolution.instance.confirmPanel.activeInHierarchy);
 		Game.Day = 20;
 		Play.Do("wait 1");
-		Assert.True(Revolution.instance.confirmPanel.activeSelf && Tick.pause);
-		Assert.False(Revolution.instance.declineButton.activeSelf);
+		Assert.True(Revolution.instance.confirmPanel.activeInHierarchy && Tick.pause);
+		Assert.False(Revolution.instance.declineButton.activeInHierarchy);
 		Assert.Equal("Let's get this over", Revolution.instance.confirmButtonText.text);
 	}
 }

@@ -87,7 +87,7 @@ namespace UnityEngine {
 	/// created; Update while active and enabled; then the coroutines; then what was destroyed.
 	/// </summary>
 	public static class Engine {
-		public const float frameTime = 1f / 32f;
+		internal const float frameTime = 1f / 32f;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();

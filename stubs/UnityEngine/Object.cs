@@ -24,14 +24,6 @@ namespace UnityEngine {
 			return !(a == b);
 		}
 
-		public override bool Equals(object o){
-			return ReferenceEquals(this, o);
-		}
-
-		public override int GetHashCode(){
-			return base.GetHashCode();
-		}
-
 		/// <summary>Takes effect at the end of the frame, or after t seconds of game time.</summary>
 		public static void Destroy(Object obj, float t = 0f){
 			Engine.Destroy(obj, t);
@@ -55,7 +47,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value){
