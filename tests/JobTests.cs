@@ -54,7 +54,9 @@ public class JobTests {
 		Assert.InRange(offered.Length, 2, 3);
 		Assert.Contains(offered[offered.Length - 1], new[] { "Front", "Movement", "League", "Alliance", "Union", "Party" });
 		Assert.Equal(Name.partyName, Play.Find<Text>("inputName").text);
-		Play.Do("type inputName Freedom Front", "Name.Edit", "Name.Close");
+		Play.Do("type inputName Liberty League", "Name.Edit");
+		Assert.Equal("Liberty League", Name.partyName);
+		Play.Do("type inputName Freedom Front", "Name.Close");
 		Assert.Equal("Freedom Front", Name.partyName);
 		Assert.True(Game.gameInProgress);
 		Assert.True(Tutorial.instance.tutorialPanel.activeInHierarchy);
@@ -254,12 +256,17 @@ public class JobTests {
 	[Fact]
 	public void AnElectionAfter180DaysSetsTheResultAndLevel(){
 		Play.NewGame();
-		Play.Do("wait 183");
+		Play.Do("wait 175");
+		foreach(Region r in Game.regions){
+			r.localSupport = 0.8f;
+			r.localOpposition = 0.1f;
+		}
+		Play.Do("wait 8");
 		Assert.Equal(180, Game.Day);
 		Assert.True(Tick.pause && Election.instance.panelAnim.GetBool("intro"));
 		Play.Do("Election.electionCount", "wait 3", "Election.closeElection", "wait 5");
 		string result = Election.instance.titleText.text;
-		Assert.Contains(result, new[] { "Laughing Stock", "Minor Representation", "Coalition Partner", "Majority Government" });
+		Assert.Equal("Majority Government", result);
 		Assert.Contains("Description: " + Play.Data("EventConfigs")[result][0]["description"], Play.Do("show"));
 		Play.Do("Election.accept");
 		Assert.Equal(int.Parse(Play.Data("EventConfigs")[result][0]["level"].ToString()), Game.govLevel);
