@@ -92,6 +92,15 @@ public static class Scene {
 		"Revolution6|Good luck, leader. Concordia is waiting."
 	};
 
+	static readonly string[] labels = {
+		"Load.startScreen|Concordia: a new party, a new day",
+		"Load.achievementPanel|Achievements",
+		"Settings.SettingsPanel|Settings",
+		"Post.funPanel|Thanks for playing! Share your revolution?",
+		"Post.ratePanel|Would you rate the game?",
+		"Post.emailPanel|Would you send us your thoughts?"
+	};
+
 	static readonly string[] starterTechs = { "Time for Change", "Free Healthcare", "Tax Cuts", "Veterans Fund", "Police Overtime", "Wire Tapping", "Protection Rackets", "Gagging Orders", "Church Donations" };
 
 	static readonly string[] rewardTips = { "Support", "SupportA", "SupportB", "Backing", "BackingBoost", "BackingBoostA", "BackingBoostB", "PowerConversion", "PowerIncrement", "PowerBoost", "Opposition", "GovernmentTip", "InfluenceTip", "RevolutionTip" };
@@ -135,6 +144,7 @@ public static class Scene {
 			Achievements a = Child(Field("Load.achievementPanel"), n).AddComponent<Achievements>();
 			a.got = new bool[3];
 			Fill(a);
+			foreach(Image trophy in a.trophy) trophy.sprite = new Sprite { name = "trophy" };
 			return a;
 		}).ToArray();
 
@@ -156,6 +166,10 @@ public static class Scene {
 		}
 		Get<Election>().IntroText.text = "The polls are open. The nation chooses its house.";
 		Get<Tips>().demandText.text = "Demands:";
+		Get<Effects>().fadeImage.sprite = new Sprite { name = "fade" };
+		foreach(string label in labels){
+			Child(Field(label.Split('|')[0]), "label").AddComponent<Text>().text = label.Split('|')[1];
+		}
 		Get<Name>().inputField.textComponent = Get<Name>().inputName;
 		Get<Difficulty>().easyText.text = "Easy";
 		Get<Difficulty>().mediumText.text = "Medium";
