@@ -114,7 +114,7 @@ public static class Scene {
 	public static Dictionary<string, Toggle> Toggles;
 
 	/// <summary>Builds the whole scene while inactive, then activates it, as a scene load does.</summary>
-	public static GameObject Build(){
+	public static void Build(){
 		Engine.Unload();
 		GameObject canvas = new GameObject("Canvas");
 		canvas.SetActive(false);
@@ -190,7 +190,6 @@ public static class Scene {
 
 		canvas.AddComponent<Game>();
 		canvas.SetActive(true);
-		return canvas;
 	}
 
 	static T Get<T>() where T : Component {
