@@ -341,6 +341,7 @@ public class Ending : MonoBehaviour
 		foreach (Region region in Game.regions)
 		{
 			region.localOpposition = 1f - region.localSupport;
+			region.effectiveOpposition = Mathf.Max(0, region.localOpposition - region.localPower);
 		}
 		// The national figures are taken from the forced regional values, not from the last tick.
 		Support.Calculate();

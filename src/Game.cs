@@ -364,7 +364,7 @@ public class Game : MonoBehaviour {
 		Difficulty.instance.buttonClick.mute = false;
 
 		Tutorial.instance.runTutorial = true;
-		Load.instance.Anim.SetBool("ON", false);
+		Load.instance.Anim.SetBool("ON", true);
 		AchievementControl.instance.resetAchievements();
 		for(int w = 0; w < 3; w++) {
 			gamesWon[w] = 0;

@@ -311,9 +311,6 @@ public class Tutorial : MonoBehaviour {
                 steps[tutorialStep].SetActive(false);
                 tutorialStep++;
 
-                // Saved after each step so progress is kept.
-                Game.SaveGame();
-
                 // After the last step the game resumes and decisions and events are turned on.
                 if (tutorialStep >= steps.Length)
                 {
@@ -322,6 +319,9 @@ public class Tutorial : MonoBehaviour {
                     Events.instance.eventsOn = true;
                     runTutorial = false;
                 }
+
+                // Saved after each step so progress is kept.
+                Game.SaveGame();
 
                 if (tutorialStep < steps.Length)
                 {

@@ -63,7 +63,7 @@ public class JobTests {
 		Assert.True(Tick.pause);
 
 		Play.Start();
-		Play.Do("Load.tutorialToggle", "Load.tutorialToggle", "Name.Open", "Name.Close", "wait 2");
+		Play.Do("Load.tutorialToggle", "Name.Open", "Name.Close", "wait 2");
 		Assert.False(Tutorial.instance.tutorialPanel.activeInHierarchy);
 		Assert.Equal(2, Game.Day);
 	}
@@ -73,7 +73,7 @@ public class JobTests {
 		Play.Start();
 		Assert.Equal("Difficulty.clickMedium is locked", Play.Do("Difficulty.clickMedium"));
 		Assert.Equal(0, Difficulty.setting);
-		Play.Do("Load.tutorialToggle", "Load.tutorialToggle", "Name.Open", "Name.Close", "wait 1");
+		Play.Do("Load.tutorialToggle", "Name.Open", "Name.Close", "wait 1");
 		Revolution.SupportTotal = 1;
 		Revolution.OppositionTotal = 0;
 		Play.Do("Revolution.Revolt", "Settings.Reset", "Difficulty.clickMedium");
@@ -296,7 +296,7 @@ public class JobTests {
 	/// <summary>A new game named Freedom Front whose regions back the party, and the revolution it then wins.</summary>
 	static void Win(){
 		Play.Start();
-		Play.Do("Load.tutorialToggle", "Load.tutorialToggle", "Name.Open", "type inputName Freedom Front", "Name.Close");
+		Play.Do("Load.tutorialToggle", "Name.Open", "type inputName Freedom Front", "Name.Close");
 		foreach(Region r in Game.regions){
 			r.localSupport = 0.6f;
 			r.localOpposition = 0.1f;
@@ -386,22 +386,23 @@ public class JobTests {
 		Assert.True(Ending.instance.testEndingPanel.activeInHierarchy);
 		Play.Do("Ending.BacktoSettings");
 		Assert.False(Ending.instance.testEndingPanel.activeInHierarchy);
-		Play.Do("Ending.TestEnding", "Ending.MoveSupportSlider 0.8", "Ending.MoveArmySlider 2", "Ending.MoveIdeologySlider 2");
+		Play.Do("Ending.TestEnding", "Ending.MoveSupportSlider 0.3", "Ending.MoveControlSlider 0", "Ending.MoveArmySlider 2", "Ending.MoveIdeologySlider 2");
 		string shown = Play.Do("show");
-		Assert.Contains("SupportSliderText: " + 0.8f.ToString("P"), shown);
+		Assert.Contains("SupportSliderText: " + 0.3f.ToString("P"), shown);
 		Assert.Contains("IdeologySliderText: CAP", shown);
 		Assert.Equal(12, Ideology.capitalismCount);
 		Play.Do("Ending.Test");
 		Assert.True(Revolution.instance.confirmPanel.activeInHierarchy);
 		Assert.False(Ending.instance.testEndingPanel.activeInHierarchy || Settings.instance.SettingsPanel.activeInHierarchy);
 		Assert.Equal(Support.SupportAmount * 0.75f, Revolution.SupportTotal);
+		Assert.Equal(0.7f, Revolution.OppositionTotal, 0.001f);
 		Assert.Equal(2, TechControl.ControlCount);
 	}
 
 	[Fact]
 	public void TheTickerScrollsUnreadNewsAndWaitsForTheirTech(){
 		Play.Start();
-		Play.Do("Load.tutorialToggle", "Load.tutorialToggle", "Name.Open", "type inputName Freedom Front", "Name.Close");
+		Play.Do("Load.tutorialToggle", "Name.Open", "type inputName Freedom Front", "Name.Close");
 		JsonData news = Play.Data("Ticker")["News"];
 		int party = 0;
 		for(int i = 0; i < news.Count; i++){
@@ -523,5 +524,11 @@ public class JobTests {
 		Next(4);
 		Assert.False(Tutorial.instance.runTutorial || Tick.pause);
 		Assert.True(DecisionControl.instance.decisionsOn && Events.instance.eventsOn);
+
+		Play.Start(keep: true);
+		Assert.False(Tutorial.instance.runTutorial);
+		Assert.True(Tutorial.instance.controlPanelButton.enabled);
+		Influence.Increase(20);
+		Play.Do("wait 2");
 	}
 }

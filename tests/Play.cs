@@ -42,7 +42,7 @@ static class Play {
 	/// <summary>A first start, then a new game without the tutorial.</summary>
 	public static void NewGame(){
 		Start();
-		Do("Load.tutorialToggle", "Load.tutorialToggle", "Name.Open", "Name.Close");
+		Do("Load.tutorialToggle", "Name.Open", "Name.Close");
 	}
 
 	public static T Find<T>(string name) where T : Component {
