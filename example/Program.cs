@@ -1,5 +1,5 @@
-// The host's part: builds the scene, runs the frames and reads the typed commands of
-// ../shared/JOBS.md from standard input, one a line.
+// The host's part: builds the scene, runs the frames and reads the typed commands of README's
+// command table from standard input, one a line.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -13,7 +13,7 @@ public static class Scene {
 
 	static readonly Type[] controllers = {
 		typeof(Tips), typeof(Display), typeof(Support), typeof(Power), typeof(Ideology), typeof(Influence),
-		typeof(Revolution), typeof(Election), typeof(Events), typeof(DecisionControl), typeof(TechControl),
+		typeof(Revolution), typeof(Events), typeof(DecisionControl), typeof(TechControl),
 		typeof(SnapPanel), typeof(Ending), typeof(CalcEnding), typeof(Load), typeof(Name), typeof(Tick),
 		typeof(Protests), typeof(OrderPins), typeof(Timeline), typeof(Tutorial), typeof(WriteText), typeof(Effects),
 		typeof(Difficulty), typeof(AchievementControl), typeof(Barks), typeof(Settings), typeof(Post),
@@ -131,7 +131,6 @@ public static class Scene {
 
 		GameObject map = Child(named["MapScreen"], "chartPanel");
 		Get<Influence>().chartPanel = Get<DecisionControl>().chartPanel = Get<Protests>().regionPanel = map;
-		Get<Load>().electionPanel = Field("Election.ElectionPanel");
 
 		Sprite[] techIcons = BuildTechs();
 		BuildRegions(map);
@@ -164,7 +163,6 @@ public static class Scene {
 		foreach(Component c in scripts.Values){
 			Fill(c);
 		}
-		Get<Election>().IntroText.text = "The polls are open. The nation chooses its house.";
 		Get<Tips>().demandText.text = "Demands:";
 		Get<Effects>().fadeImage.sprite = new Sprite { name = "fade" };
 		foreach(string label in labels){
@@ -189,6 +187,17 @@ public static class Scene {
 		WireToggles(Get<Difficulty>());
 
 		canvas.AddComponent<Game>();
+		// Election comes last, so it starts after Game has loaded the save and shows the loaded level.
+		Election election = canvas.AddComponent<Election>();
+		scripts["Election"] = election;
+		Fill(election);
+		election.IntroText.text = "The polls are open. The nation chooses its house.";
+		Get<Load>().electionPanel = election.ElectionPanel;
+		foreach(Region region in map.GetComponentsInChildren<Region>()){
+			VoteCount vote = Child(election.ElectionPanel, region.name + " votes").AddComponent<VoteCount>();
+			vote.myRegion = region;
+			Fill(vote);
+		}
 		canvas.SetActive(true);
 	}
 
@@ -233,9 +242,6 @@ public static class Scene {
 			g.AddComponent<Button>().onClick.AddListener(region.Tip);
 			Child(g, "Name").AddComponent<Text>();
 			Fill(region);
-			VoteCount vote = Child(Field("Election.ElectionPanel"), name + " votes").AddComponent<VoteCount>();
-			vote.myRegion = region;
-			Fill(vote);
 		}
 		Get<Tips>().regionIcons = Sprites(regions.Keys.Append("Concordia").ToArray());
 	}

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of ../shared/JOBS.md, played with the example's commands.</summary>
+/// <summary>One test a job, played with the commands of README's command table.</summary>
 public class JobTests {
 
 	static string Saved { get { return File.ReadAllText(Path.Combine(Application.dataPath, "PlayerPrefs.json")); } }
@@ -42,6 +42,7 @@ public class JobTests {
 		Assert.True(Play.Find<Tech>("Free Trade").known);
 		Assert.Equal(demands, Play.Find<Region>("Palm Coast").demands);
 		Assert.False(Load.instance.startScreen.activeInHierarchy);
+		Assert.Contains("panel/govLevelIcon: 1/4", Play.Do("show"));
 		Play.Do("SnapPanel.ScrollToMap", "wait 4");
 		Assert.True(Game.Day > day);
 	}
@@ -105,7 +106,7 @@ public class JobTests {
 	[Fact]
 	public void TappedPinsAddInfluenceAndUntappedOnesGo(){
 		Play.NewGame();
-		Play.Do("wait 4");
+		for(int frame = 0; frame < 200 && !GameObject.FindGameObjectWithTag("Pin"); frame++) Play.Do("wait 0.03125");
 		GameObject pin = GameObject.FindGameObjectWithTag("Pin");
 		float amount = pin.GetComponent<Pin>().Amount;
 		Assert.True(amount >= 1);

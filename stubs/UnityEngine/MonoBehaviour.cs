@@ -84,7 +84,8 @@ namespace UnityEngine {
 
 	/// <summary>
 	/// The frame loop: Start once before a script's first Update, in the order the scripts were
-	/// created; Update while active and enabled; then the coroutines; then what was destroyed.
+	/// created; Update while active and enabled; then the coroutines; Start for the scripts made
+	/// during the frame; then what was destroyed.
 	/// </summary>
 	public static class Engine {
 		internal const float frameTime = 1f / 32f;
@@ -98,12 +99,7 @@ namespace UnityEngine {
 
 		public static void Step(){
 			frames++;
-			foreach(MonoBehaviour b in behaviours.ToArray()){
-				if(b.awoken && !b.started && Live(b)){
-					b.started = true;
-					b.Send("Start");
-				}
-			}
+			StartNew();
 			foreach(MonoBehaviour b in behaviours.ToArray()){
 				if(b.started && Live(b)) b.Send("Update");
 			}
@@ -111,6 +107,7 @@ namespace UnityEngine {
 				if(c.Due()) c.Advance();
 			}
 			coroutines.RemoveAll(c => c.done);
+			StartNew();
 			foreach(KeyValuePair<Object, double> d in doomed.Where(d => d.Value <= time).ToArray()){
 				doomed.Remove(d);
 				Remove(d.Key);
@@ -134,6 +131,15 @@ namespace UnityEngine {
 			doomed.Clear();
 			frames = 0;
 			PlayerPrefs.Reload();
+		}
+
+		static void StartNew(){
+			foreach(MonoBehaviour b in behaviours.ToArray()){
+				if(b.awoken && !b.started && Live(b)){
+					b.started = true;
+					b.Send("Start");
+				}
+			}
 		}
 
 		static bool Live(MonoBehaviour b){
