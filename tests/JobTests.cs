@@ -63,8 +63,8 @@ public class JobTests {
 		Assert.True(Tutorial.instance.tutorialPanel.activeInHierarchy);
 		Assert.True(Tick.pause);
 
-		Play.Start();
-		Play.Do("Load.tutorialToggle", "Name.Open", "Name.Close", "wait 2");
+		Play.NewGame();
+		Play.Do("wait 2");
 		Assert.False(Tutorial.instance.tutorialPanel.activeInHierarchy);
 		Assert.Equal(2, Game.Day);
 	}
