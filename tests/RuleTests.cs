@@ -242,9 +242,14 @@ public class SaveRules {
 			Power.Total, Power.increment, Power.conversion, Game.Day, Tick.date, Election.count, Game.govLevel,
 			string.Join("", Timeline.instance.newsRead), string.Join(",", Events.instance.eventTriggered),
 			string.Join(",", Game.techs.Select(t => t.got + "" + t.known)),
-			Math.Round(r.localOpposition, 2), Math.Round(r.localSupport, 2), Math.Round(r.localPower, 2), string.Join(",", r.demands), string.Join(",", r.demandsMet),
+			string.Join(",", r.demands), string.Join(",", r.demandsMet),
 			string.Join(",", DecisionControl.instance.decisionTriggered)
 		};
+	}
+
+	static float[] Local(){
+		Region r = Play.Find<Region>("Cosmopolis");
+		return new[] { r.localOpposition, r.localSupport, r.localPower };
 	}
 
 	[Fact]
@@ -272,8 +277,11 @@ public class SaveRules {
 		DecisionControl.instance.decisionTriggered[4] = true;
 		Game.SaveGame();
 		object[] saved = State();
+		float[] local = Local();
 		Engine.Step();
 		Play.Start(keep: true);
 		Assert.Equal(saved, State());
+		// LoadGame ticks each region once it is restored: one day's growth at most.
+		Assert.All(local.Zip(Local()), v => Assert.InRange(v.Second - v.First, 0f, 0.001f));
 	}
 }
