@@ -133,7 +133,7 @@ public class Election : MonoBehaviour
 		string temp = IntroText.text;
 		IntroText.text = string.Empty;
 		yield return new WaitForSeconds(0.5f);
-		StartCoroutine(WriteText.instance.printString(temp, IntroText));
+		WriteText.instance.StartCoroutine(WriteText.instance.printString(temp, IntroText));
 	}
 
 	private IEnumerator newGovLevel()

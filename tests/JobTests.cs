@@ -262,10 +262,14 @@ public class JobTests {
 			r.localSupport = 0.8f;
 			r.localOpposition = 0.1f;
 		}
-		Play.Do("wait 8");
+		string intro = Election.instance.IntroText.text;
+		for(int i = 0; i < 400 && !(Election.instance.panelAnim.GetBool("intro") && WriteText.printing); i++) Play.Do("wait 0.03125");
 		Assert.Equal(180, Game.Day);
-		Assert.True(Tick.pause && Election.instance.panelAnim.GetBool("intro"));
-		Play.Do("Election.electionCount", "wait 3", "Election.closeElection", "wait 5");
+		Assert.True(Tick.pause && Election.instance.IntroText.text.Length < intro.Length);
+		// The first press while the intro types shows it whole, the second starts the count.
+		Play.Do("Election.electionCount", "Election.electionCount", "wait 3");
+		Assert.Equal(intro, Election.instance.IntroText.text);
+		Play.Do("Election.closeElection", "wait 5");
 		string result = Election.instance.titleText.text;
 		Assert.Equal("Majority Government", result);
 		Assert.Contains("Description: " + Play.Data("EventConfigs")[result][0]["description"], Play.Do("show"));
