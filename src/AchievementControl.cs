@@ -76,7 +76,7 @@ public class AchievementControl : MonoBehaviour
 
     /// <summary>
     /// Cloud data overwrites local data: each slot is cleared, both in memory and in PlayerPrefs,
-    /// and then set again only if the service lists a matching id.
+    /// and then set again only if the service lists a matching id as completed.
     /// </summary>
     void ProcessLoadedAchievements(IAchievement[] cloudAchievements)
     {
@@ -107,7 +107,7 @@ public class AchievementControl : MonoBehaviour
                     foreach (IAchievement achieve in cloudAchievements)
                     {
 
-                        if (achieve.id.ToString() == thisachieveID)
+                        if (achieve.id.ToString() == thisachieveID && achieve.completed)
                         {
                             achievements[j].got[i] = true;
                             achievements[j].trophy[i].enabled = true;
@@ -155,8 +155,8 @@ public class AchievementControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Callback for resetAchievements; the service reset only runs on iPhone, while local flags are
-    /// not cleared here and are only reloaded when sign-in fails.
+    /// Callback for resetAchievements; the service reset only runs on iPhone, and there the local
+    /// flags and their PlayerPrefs are cleared with it. They are only reloaded when sign-in fails.
     /// </summary>
     public void reset(bool success)
     {
@@ -175,6 +175,15 @@ public class AchievementControl : MonoBehaviour
                         ? "Achievements have been Reset"
                         : "Achievement reset failure.");
                 });
+                    // The service forgets them, so they can be earned and reported again.
+                    foreach (Achievements a in achievements)
+                    {
+                        for (int i = 0; i < 3; i++)
+                        {
+                            a.got[i] = false;
+                            PlayerPrefs.SetInt(a.name + i, 0);
+                        }
+                    }
                 }
 
         }

@@ -194,8 +194,8 @@ public class DecisionControl: MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each crisis fires at most once per session. Several crises that all match on the same tick
-	/// are all created in turn, each one overwriting the panel shown by the last.
+	/// Each crisis fires at most once per session. Only the first crisis that matches on a tick
+	/// opens; the others are checked again on the ticks after it is answered.
 	/// </summary>
 	void checkCrisis()
 	{
@@ -216,6 +216,7 @@ public class DecisionControl: MonoBehaviour
 			{
 				Create(i);
 				crisisTriggered[i] = true;
+				break;
 			}
 		}
 		// Decision pins open through Create too, so the decisions are read again unless a crisis

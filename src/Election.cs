@@ -103,7 +103,7 @@ public class Election : MonoBehaviour
 		seats = 0f;
 		level = 1;
 		Game.govLevel = 1;
-		govLevelIcon.text = Game.govLevel.ToString();
+		govLevelIcon.text = Game.govLevel + "/4";
 		electionFill.fillAmount = 0f;
 	}
 

@@ -66,15 +66,14 @@ public class Name : MonoBehaviour {
 	}
 
 	public void Close(){
-		// NewGame saves before partyName is set below, so that save holds the name from Open; the
-		// typed name reaches the save only at the next SaveGame.
-		load.NewGame();
 		// An empty input falls back to the name generated in Open.
 		if(inputName.text == string.Empty){
 			partyName = printMe;
 		}else{
 			partyName = inputName.text;
 		}
+		// NewGame saves after partyName is set above, so that save holds the typed name.
+		load.NewGame();
 		print(partyName);
 	}
 

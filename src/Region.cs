@@ -195,8 +195,8 @@ public class Region : MonoBehaviour {
 	}
 	
 	public void Election () {
-		// Ten seats split by support share; zero support and zero opposition divide by zero.
-		seats = Mathf.RoundToInt((localSupport/(localSupport+effectiveOpposition)) * 10 );
+		// Ten seats split by support share; zero support and zero opposition give no seats.
+		seats = Mathf.RoundToInt((localSupport/Mathf.Max(localSupport+effectiveOpposition, float.Epsilon)) * 10 );
 	}
 
 	//Switch to a region when it's clicked

@@ -351,6 +351,10 @@ public class Tech: MonoBehaviour {
                 {
                     TechControl.instance.detailsInfluence.text=influenceCost.ToString("0");
                 }
+                else
+                {
+                    TechControl.instance.detailsInfluence.text=string.Empty;
+                }
                 TechControl.instance.govLevelIcon.text="Minimum level: " + level.ToString();
                 if(level> Game.govLevel){
                     TechControl.instance.govLevelIcon.color=new Color32(188, 44, 0, 255);

@@ -47,8 +47,8 @@ public class VoteCount : MonoBehaviour {
             {
                 
                 // Bars show shares of the total, e.g. support 0.3 and opposition 0.1 fill 75% and
-                // 25%; a total of zero divides by zero.
-                float total = myRegion.localSupport + myRegion.effectiveOpposition;
+                // 25%; a total of zero fills neither.
+                float total = Mathf.Max(myRegion.localSupport + myRegion.effectiveOpposition, float.Epsilon);
                 SupportBar.fillAmount = myRegion.localSupport * growth / total;
                 OppositionBar.fillAmount = myRegion.effectiveOpposition * growth / total;
 
@@ -75,7 +75,7 @@ public class VoteCount : MonoBehaviour {
             else
             {
 
-                float total = myRegion.localSupport + myRegion.effectiveOpposition;
+                float total = Mathf.Max(myRegion.localSupport + myRegion.effectiveOpposition, float.Epsilon);
                 SupportBar.fillAmount = myRegion.localSupport / total;
                 OppositionBar.fillAmount = myRegion.effectiveOpposition / total;
 

@@ -63,13 +63,12 @@ public class WriteText : MonoBehaviour {
                 checkCharactersForwards = string.Empty;
                 checkCharactersBack = string.Empty;
 
-                // Adding two chars gives their numeric sum as a string, not the two characters, so
-                // this test never matches "\n" and every character is kept.
-                checkCharactersForwards += myString[i] + myString[i + 1];
+                // The two characters are joined as text, so a backslash and an n are both left out.
+                checkCharactersForwards += myString[i].ToString() + myString[i + 1];
 
-                checkCharactersBack += myString[i - 1] + myString[i];
+                checkCharactersBack += myString[i - 1].ToString() + myString[i];
 
-                if (checkCharactersForwards != "\n" || checkCharactersBack != "\n")
+                if (checkCharactersForwards != "\\n" && checkCharactersBack != "\\n")
                 {
                     currentText += myString[i];
                 }
@@ -117,11 +116,11 @@ public class WriteText : MonoBehaviour {
                 checkCharactersForwards = string.Empty;
                 checkCharactersBack = string.Empty;
 
-                checkCharactersForwards += myString[i] + myString[i + 1];
+                checkCharactersForwards += myString[i].ToString() + myString[i + 1];
 
-                checkCharactersBack += myString[i - 1] + myString[i];
+                checkCharactersBack += myString[i - 1].ToString() + myString[i];
 
-                if (checkCharactersForwards != "\n" || checkCharactersBack != "\n")
+                if (checkCharactersForwards != "\\n" && checkCharactersBack != "\\n")
                 {
                     currentText += myString[i];
                 }

@@ -225,8 +225,10 @@ public class JobTests {
 	[Fact]
 	public void ACrisisOpensByItselfWithItsOwnOptions(){
 		Play.NewGame();
-		Influence.Increase(21);
-		Play.Do("SnapPanel.ScrollToControl", "wait 1", "tap Veterans Fund", "tap controlActionButton", "tap Police Overtime", "tap controlActionButton", "SnapPanel.ScrollToMap", "wait 3");
+		Influence.Increase(35);
+		// Both crises match on the same tick: two nationalist policies and two controls, none of police or media.
+		Play.Do("SnapPanel.ScrollToPolicy", "wait 1", "tap Time for Change", "tap policyActionButton", "tap Flag in Every School", "tap policyActionButton");
+		Play.Do("SnapPanel.ScrollToControl", "wait 1", "tap Veterans Fund", "tap controlActionButton", "tap Wire Tapping", "tap controlActionButton", "SnapPanel.ScrollToMap", "wait 3");
 		DecisionControl control = DecisionControl.instance;
 		Assert.True(control.DecisionPanel.activeInHierarchy && Tick.pause);
 		Assert.Equal("Press Exposé", control.titleText.text);
@@ -236,6 +238,8 @@ public class JobTests {
 		Play.Do("DecisionControl.chooseOptionA");
 		Assert.True(Play.Find<Tech>("Friendly Editors").got);
 		Assert.Equal(1, TechControl.mediaControl);
+		Play.Do("wait 2");
+		Assert.Equal("Riots in The Stacks", control.titleText.text);
 	}
 
 	[Fact]
@@ -262,6 +266,8 @@ public class JobTests {
 			r.localSupport = 0.8f;
 			r.localOpposition = 0.1f;
 		}
+		// A region under full control has no support and no effective opposition left.
+		Game.regions[0].localPower = 1;
 		string intro = Election.instance.IntroText.text;
 		for(int i = 0; i < 400 && !(Election.instance.panelAnim.GetBool("intro") && WriteText.printing); i++) Play.Do("wait 0.03125");
 		Assert.Equal(180, Game.Day);
@@ -269,6 +275,7 @@ public class JobTests {
 		// The first press while the intro types shows it whole, the second starts the count.
 		Play.Do("Election.electionCount", "Election.electionCount", "wait 3");
 		Assert.Equal(intro, Election.instance.IntroText.text);
+		Assert.Contains(Game.regions[0].name + " votes/OppositionText: 0%", Play.Do("show"));
 		Play.Do("Election.closeElection", "wait 5");
 		string result = Election.instance.titleText.text;
 		Assert.Equal("Majority Government", result);
@@ -354,7 +361,7 @@ public class JobTests {
 		Win();
 		Achievements keys = AchievementControl.instance.achievements.Single(a => a.name == "Keys to the Country");
 		Assert.True(keys.got[0]);
-		Assert.Contains("KeystotheCountry0", File.ReadAllLines(Path.Combine(Application.dataPath, "Social.txt")));
+		Assert.Contains("KeystotheCountry0 100", File.ReadAllLines(Path.Combine(Application.dataPath, "Social.txt")));
 		Play.Do("Load.achieveOpen");
 		Assert.True(Load.instance.achievementPanel.activeInHierarchy && keys.trophy[0].enabled && !keys.trophy[1].enabled);
 		Assert.False(AchievementControl.instance.achievements.Single(a => a.name == "Dictator for Life").trophy[0].enabled);
@@ -365,6 +372,8 @@ public class JobTests {
 		Play.Do("AchievementControl.ShowLeaderboard");
 		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
 		Assert.Contains("KeystotheCountry0", said.ToString());
+		// The service also lists achievements that are not completed yet.
+		File.AppendAllLines(Path.Combine(Application.dataPath, "Social.txt"), new[] { "DictatorforLife0 0" });
 		Play.Start(keep: true);
 		Assert.True(AchievementControl.instance.achievements.Single(a => a.name == "Keys to the Country").got[0]);
 		Assert.False(AchievementControl.instance.achievements.Single(a => a.name == "Dictator for Life").got[0]);

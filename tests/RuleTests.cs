@@ -224,7 +224,7 @@ public class AchievementRules {
 		string[] earned = AchievementControl.instance.achievements.Where(a => a.got[1]).Select(a => a.name).ToArray();
 		Assert.Equal(new[] { "God's Emissary", "Media Baron", "Big Brother", "Realpolitkian", "Bloodless Coup", "Capital Fellow", "Dictator for Life", "Keys to the Country" }, earned);
 		Assert.All(AchievementControl.instance.achievements, a => Assert.False(a.got[0] || a.got[2]));
-		Assert.Contains("GodsEmissary1", System.IO.File.ReadAllLines(System.IO.Path.Combine(Application.dataPath, "Social.txt")));
+		Assert.Contains("GodsEmissary1 100", System.IO.File.ReadAllLines(System.IO.Path.Combine(Application.dataPath, "Social.txt")));
 	}
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for the sign-in and achievements service behind Unity's Social API, not the service
-// itself: sign-in always succeeds, and the reported achievement ids are kept in Social.txt beside
-// the build, so a next start loads them back.
+// itself: sign-in always succeeds, and each reported achievement id is kept in Social.txt beside
+// the build with its progress in percent, so a next start loads it back; at 100 it is completed.
 using System;
 using System.IO;
 using System.Linq;
@@ -10,6 +10,7 @@ namespace UnityEngine.SocialPlatforms {
 
 	public interface IAchievement {
 		string id { get; }
+		bool completed { get; }
 	}
 
 	public interface ILocalUser {
@@ -36,19 +37,24 @@ namespace UnityEngine {
 
 		static string FilePath { get { return Path.Combine(Application.dataPath, "Social.txt"); } }
 
-		static string[] Earned { get { return File.Exists(FilePath) ? File.ReadAllLines(FilePath) : new string[0]; } }
+		/// <summary>One line an achievement: its id, a space and its progress.</summary>
+		static Achievement[] Reported { get { return (File.Exists(FilePath) ? File.ReadAllLines(FilePath) : new string[0])
+			.Select(line => new Achievement(line.Split(' ')[0], double.Parse(line.Split(' ')[1]))).ToArray(); } }
 
+		/// <summary>Progress never goes back: the highest report is kept.</summary>
 		public static void ReportProgress(string achievementId, double progress, Action<bool> callback){
-			if(!Earned.Contains(achievementId)) File.AppendAllLines(FilePath, new[] { achievementId });
+			Achievement[] reported = Reported;
+			progress = Math.Max(progress, reported.Where(a => a.id == achievementId).Select(a => a.progress).DefaultIfEmpty(0).Max());
+			File.WriteAllLines(FilePath, reported.Where(a => a.id != achievementId).Append(new Achievement(achievementId, progress)).Select(a => a.id + " " + a.progress));
 			callback(true);
 		}
 
 		public static void LoadAchievements(Action<IAchievement[]> callback){
-			callback(Earned.Select(i => (IAchievement)new Achievement(i)).ToArray());
+			callback(Reported);
 		}
 
 		public static void ShowAchievementsUI(){
-			Console.WriteLine("Achievements: " + string.Join(", ", Earned));
+			Console.WriteLine("Achievements: " + string.Join(", ", Reported.Where(a => a.completed).Select(a => a.id)));
 		}
 
 		class LocalUser : ILocalUser {
@@ -59,9 +65,12 @@ namespace UnityEngine {
 
 		class Achievement : IAchievement {
 			public string id { get; }
+			public double progress { get; }
+			public bool completed { get { return progress >= 100; } }
 
-			public Achievement(string id){
+			public Achievement(string id, double progress){
 				this.id = id;
+				this.progress = progress;
 			}
 		}
 	}
