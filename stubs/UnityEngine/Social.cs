@@ -41,11 +41,8 @@ namespace UnityEngine {
 		static Achievement[] Reported { get { return (File.Exists(FilePath) ? File.ReadAllLines(FilePath) : new string[0])
 			.Select(line => new Achievement(line.Split(' ')[0], double.Parse(line.Split(' ')[1]))).ToArray(); } }
 
-		/// <summary>Progress never goes back: the highest report is kept.</summary>
 		public static void ReportProgress(string achievementId, double progress, Action<bool> callback){
-			Achievement[] reported = Reported;
-			progress = Math.Max(progress, reported.Where(a => a.id == achievementId).Select(a => a.progress).DefaultIfEmpty(0).Max());
-			File.WriteAllLines(FilePath, reported.Where(a => a.id != achievementId).Append(new Achievement(achievementId, progress)).Select(a => a.id + " " + a.progress));
+			File.WriteAllLines(FilePath, Reported.Where(a => a.id != achievementId).Append(new Achievement(achievementId, progress)).Select(a => a.id + " " + a.progress));
 			callback(true);
 		}
 
