@@ -84,14 +84,14 @@ public class Election : MonoBehaviour
 		// calls.
 		period = 180f;
 		house = 60f;
-		SummaryPanel.SetActive(value: false);
-		ElectionPanel.SetActive(value: false);
-		panel.SetActive(value: true);
+		SummaryPanel.SetActive(false);
+		ElectionPanel.SetActive(false);
+		panel.SetActive(true);
 		runElection = true;
 		// count is static and survives scene reloads, so the fill shows progress carried over
 		// rather than starting at zero.
 		electionFill.fillAmount = count / period;
-		panelAnim.SetBool("intro", value: false);
+		panelAnim.SetBool("intro", false);
 		govLevelIcon.text = Game.govLevel + "/4";
 	}
 
@@ -117,7 +117,7 @@ public class Election : MonoBehaviour
 		// the intro, audio and pause.
 		if (count >= period)
 		{
-			panelAnim.SetBool("intro", value: true);
+			panelAnim.SetBool("intro", true);
 			StartCoroutine(writeIntro());
 			electionAudio.Play();
 			Influence.DestroyPins();
@@ -130,10 +130,10 @@ public class Election : MonoBehaviour
 	{
 		// The current intro text is captured before clearing so the typewriter can print it again
 		// from blank.
-		string temp = IntroText.text;
+		string intro = IntroText.text;
 		IntroText.text = string.Empty;
 		yield return new WaitForSeconds(0.5f);
-		WriteText.instance.StartCoroutine(WriteText.instance.printString(temp, IntroText));
+		WriteText.instance.StartCoroutine(WriteText.instance.printString(intro, IntroText));
 	}
 
 	private IEnumerator newGovLevel()
@@ -156,16 +156,15 @@ public class Election : MonoBehaviour
 			return;
 		}
 		count = 0f;
-		ElectionPanel.SetActive(value: true);
-		SummaryPanel.SetActive(value: false);
+		ElectionPanel.SetActive(true);
+		SummaryPanel.SetActive(false);
 		voteCounts = GetComponentsInChildren<VoteCount>();
-		VoteCount[] array = voteCounts;
-		foreach (VoteCount voteCount in array)
+		foreach (VoteCount voteCount in voteCounts)
 		{
 			voteCount.Draw();
 		}
 		countAudio.Play();
-		panelAnim.SetBool("intro", value: false);
+		panelAnim.SetBool("intro", false);
 		WriteText.instance.printObject(introPanel);
 	}
 
@@ -175,11 +174,10 @@ public class Election : MonoBehaviour
 		// already filled.
 		instance.Vote();
 		voteCounts = GetComponentsInChildren<VoteCount>();
-		Load.instance.electionPanel.SetActive(value: false);
+		Load.instance.electionPanel.SetActive(false);
 		Draw();
 		countAudio.Play();
-		VoteCount[] array = voteCounts;
-		foreach (VoteCount voteCount in array)
+		foreach (VoteCount voteCount in voteCounts)
 		{
 			voteCount.showChart = false;
 		}
@@ -192,8 +190,7 @@ public class Election : MonoBehaviour
 
 	public void resetCount()
 	{
-		VoteCount[] array = voteCounts;
-		foreach (VoteCount voteCount in array)
+		foreach (VoteCount voteCount in voteCounts)
 		{
 			voteCount.SupportBar.fillAmount = 0f;
 			voteCount.OppositionBar.fillAmount = 0f;
@@ -247,8 +244,8 @@ public class Election : MonoBehaviour
 
 	public void Summary(string Result)
 	{
-		SummaryPanel.SetActive(value: true);
-		ElectionPanel.SetActive(value: false);
+		SummaryPanel.SetActive(true);
+		ElectionPanel.SetActive(false);
 		Tick.pause = true;
 		Title = Result;
 		// The result title is used as a key into EventConfigs, so every tier name must exist there
@@ -269,7 +266,7 @@ public class Election : MonoBehaviour
 	{
 		if (!WriteText.printing)
 		{
-			Influence.Increase(0f - Events.instance.influenceCost);
+			Influence.Increase(-Events.instance.influenceCost);
 			Influence.Growth += Events.instance.influenceGrowth;
 			// The government level only ever rises; a weaker result keeps the earlier level.
 			if (level > Game.govLevel)
@@ -277,8 +274,8 @@ public class Election : MonoBehaviour
 				Game.govLevel = level;
 			}
 			govLevelIcon.text = Game.govLevel + "/4";
-			SummaryPanel.SetActive(value: false);
-			ElectionPanel.SetActive(value: false);
+			SummaryPanel.SetActive(false);
+			ElectionPanel.SetActive(false);
 			Tick.pause = false;
 			Game.SaveGame();
 		}
@@ -302,17 +299,17 @@ public class Election : MonoBehaviour
 		}
 		if (timer >= 0.5f && showChart)
 		{
-			// If both amounts are zero, num is zero and the fills divide by zero.
-			float num = Support.SupportAmount + Support.OppositionAmount;
+			// If both amounts are zero, total is zero and the fills divide by zero.
+			float total = Support.SupportAmount + Support.OppositionAmount;
 			if (growth <= 1f)
 			{
-				SupportBar.fillAmount = Support.SupportAmount * growth / num;
-				OppositionBar.fillAmount = Support.OppositionAmount * growth / num;
+				SupportBar.fillAmount = Support.SupportAmount * growth / total;
+				OppositionBar.fillAmount = Support.OppositionAmount * growth / total;
 			}
 			else
 			{
-				SupportBar.fillAmount = Support.SupportAmount / num;
-				OppositionBar.fillAmount = Support.OppositionAmount / num;
+				SupportBar.fillAmount = Support.SupportAmount / total;
+				OppositionBar.fillAmount = Support.OppositionAmount / total;
 			}
 		}
 		else

@@ -82,7 +82,7 @@ public class Ending : MonoBehaviour
 		load = GetComponent<Load>();
 		calcEnding = GetComponent<CalcEnding>();
 		wonGame = false;
-		testEndingPanel.SetActive(value: false);
+		testEndingPanel.SetActive(false);
 	}
 
 	public void EndGame()
@@ -92,7 +92,7 @@ public class Ending : MonoBehaviour
 			WriteText.instance.Stop();
 			return;
 		}
-		storyPanel.SetActive(value: true);
+		storyPanel.SetActive(true);
 		Influence.DestroyPins();
 		Game.Over = true;
 		outcome.text = string.Empty;
@@ -151,25 +151,25 @@ public class Ending : MonoBehaviour
 			};
 			// 8 is the starting ceiling for the minimum, so control values of 8 or more are never
 			// counted as lowest.
-			int num = 8;
+			int lowest = 8;
 			for (int i = 0; i < controlMeasuresCount.Length; i++)
 			{
-				if (controlMeasuresCount[i] < num)
+				if (controlMeasuresCount[i] < lowest)
 				{
-					num = controlMeasuresCount[i];
+					lowest = controlMeasuresCount[i];
 				}
 			}
-			int num2 = 0;
+			int lowestCount = 0;
 			for (int j = 0; j < controlMeasuresCount.Length; j++)
 			{
-				if (controlMeasuresCount[j] == num)
+				if (controlMeasuresCount[j] == lowest)
 				{
-					num2++;
+					lowestCount++;
 				}
 			}
 			// Picks one of the tied lowest measures: after sorting by count, the tied minima
-			// occupy the first num2 slots.
-			int index = UnityEngine.Random.Range(0, num2);
+			// occupy the first lowestCount slots.
+			int index = UnityEngine.Random.Range(0, lowestCount);
 			// The names are cloned so sorting them alongside the counts leaves the fixed order in
 			// controlMeasures intact.
 			string[] measures = (string[])controlMeasures.Clone();
@@ -181,25 +181,25 @@ public class Ending : MonoBehaviour
 
 	public void DrawCharts()
 	{
-		chartPanel.SetActive(value: true);
+		chartPanel.SetActive(true);
 		calcEnding.Draw();
-		storyPanel.SetActive(value: false);
-		string text = string.Empty;
-		string text2 = string.Empty;
+		storyPanel.SetActive(false);
+		string headline = string.Empty;
+		string closing = string.Empty;
 		if (wonGame)
 		{
 			outcome.text += EndingData["Summary"][0].ToString();
-			text = "Revolution in Concordia! ";
-			text2 = " crushed dissent in " + Game.Day.ToString("#,##0") + " days \n#HeadofState";
+			headline = "Revolution in Concordia! ";
+			closing = " crushed dissent in " + Game.Day.ToString("#,##0") + " days \n#HeadofState";
 		}
 		else
 		{
 			outcome.text += EndingData["Summary"][1].ToString();
-			text = "Peace in Concordia! ";
-			text2 = " disbanded after " + Game.Day.ToString("#,##0") + " days \n#HeadofState";
+			headline = "Peace in Concordia! ";
+			closing = " disbanded after " + Game.Day.ToString("#,##0") + " days \n#HeadofState";
 		}
-		Post.Body = text + Name.partyName + text2;
-		load.shareText.text = text + "\n" + Name.partyName + " \n" + text2;
+		Post.Body = headline + Name.partyName + closing;
+		load.shareText.text = headline + "\n" + Name.partyName + " \n" + closing;
 	}
 
 	public void share()
@@ -211,14 +211,14 @@ public class Ending : MonoBehaviour
 		// A first completed game opens a different panel than later games.
 		if (Game.gamesPlayed == 1)
 		{
-			Post.instance.funPanel.SetActive(value: true);
+			Post.instance.funPanel.SetActive(true);
 		}
 		else
 		{
-			load.sharePanel.SetActive(value: true);
+			load.sharePanel.SetActive(true);
 		}
-		chartPanel.SetActive(value: false);
-		storyPanel.SetActive(value: false);
+		chartPanel.SetActive(false);
+		storyPanel.SetActive(false);
 	}
 
 	public void MoveSupportSlider(float value)
@@ -320,12 +320,12 @@ public class Ending : MonoBehaviour
 
 	public void BacktoSettings()
 	{
-		testEndingPanel.SetActive(value: false);
+		testEndingPanel.SetActive(false);
 	}
 
 	public void TestEnding()
 	{
-		testEndingPanel.SetActive(value: true);
+		testEndingPanel.SetActive(true);
 		SupportSliderText.text = Support.SupportAmount.ToString("P");
 		ControlSliderText.text = Support.Control.ToString("P");
 		ArmySliderText.text = TechControl.armyControl.ToString();
@@ -354,8 +354,8 @@ public class Ending : MonoBehaviour
 		// The six measures are added onto the existing ControlCount, so repeated tests keep
 		// growing it.
 		TechControl.ControlCount = TechControl.armyControl + TechControl.policeControl + TechControl.securityControl + TechControl.criminalControl + TechControl.mediaControl + TechControl.churchControl + TechControl.ControlCount;
-		testEndingPanel.SetActive(value: false);
-		Settings.instance.SettingsPanel.SetActive(value: false);
+		testEndingPanel.SetActive(false);
+		Settings.instance.SettingsPanel.SetActive(false);
 		Revolution.instance.Confirm();
 	}
 }

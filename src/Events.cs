@@ -46,7 +46,7 @@ public class Events : MonoBehaviour
 	{
 		instance = this;
 		// The panel is activated in Awake and hidden again in Start after configs load.
-		EventPanel.SetActive(value: true);
+		EventPanel.SetActive(true);
 	}
 
 	public void Start()
@@ -54,7 +54,7 @@ public class Events : MonoBehaviour
 		jsonString = Resources.Load<TextAsset>("EventConfigs").text;
 		EventConfigs = JsonMapper.ToObject<JsonData>(jsonString);
 		election = GetComponent<Election>();
-		EventPanel.SetActive(value: false);
+		EventPanel.SetActive(false);
 	}
 
 	public void Reset()
@@ -67,7 +67,7 @@ public class Events : MonoBehaviour
 
 	public void Create(string eventTitle)
 	{
-		EventPanel.SetActive(value: true);
+		EventPanel.SetActive(true);
 		print("events_create");
 		Tick.pause = true;
 		Title = eventTitle;
@@ -79,8 +79,8 @@ public class Events : MonoBehaviour
 		// An event tagged "election" also sets the election level that Election.accept may apply.
 		for (int i = 0; i < EventConfigs[Title][0]["keyword"].Count; i++)
 		{
-			string a = EventConfigs[Title][0]["keyword"][i].ToString();
-			if (a == "election")
+			string keyword = EventConfigs[Title][0]["keyword"][i].ToString();
+			if (keyword == "election")
 			{
 				Election.instance.level = int.Parse(EventConfigs[Title][0]["level"].ToString());
 			}
@@ -91,12 +91,12 @@ public class Events : MonoBehaviour
 
 	public void accept()
 	{
-		Influence.Increase(0f - influenceCost);
+		Influence.Increase(-influenceCost);
 		Influence.Growth += influenceGrowth;
 		for (int i = 0; i < EventConfigs[Title][0]["keyword"].Count; i++)
 		{
-			string a = EventConfigs[Title][0]["keyword"][i].ToString();
-			if (a == "election")
+			string keyword = EventConfigs[Title][0]["keyword"][i].ToString();
+			if (keyword == "election")
 			{
 				// Accepting an election-tagged event restarts the election countdown and clears
 				// the vote bars.
@@ -104,7 +104,7 @@ public class Events : MonoBehaviour
 				election.resetCount();
 			}
 		}
-		EventPanel.SetActive(value: false);
+		EventPanel.SetActive(false);
 		Tick.pause = false;
 	}
 }
