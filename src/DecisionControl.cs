@@ -336,7 +336,7 @@ public class DecisionControl: MonoBehaviour
 		Cap = maxCap;
 		crisesOn = false;
 		
-		GameObject statusPinRef = Instantiate(decisionPin) as GameObject;
+		GameObject statusPinRef = Instantiate(decisionPin);
 		statusPinRef.transform.SetParent (chartPanel.transform, false);
 		Decision pinRef = statusPinRef.GetComponent<Decision>();
 		

@@ -79,7 +79,7 @@ public class Influence : MonoBehaviour {
 	}//Reservoir
 
 	public void DropPin(bool kill){
-		GameObject myButton = (GameObject)Instantiate(prefabButton);
+		GameObject myButton = Instantiate(prefabButton);
 		myButton.transform.SetParent(chartPanel.transform, false);
 		// The integer overload of Random.Range excludes the maximum, so x is in -200..199 and y in
 		// -100..199.

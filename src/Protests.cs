@@ -42,7 +42,7 @@ public class Protests : MonoBehaviour {
 	}
 
 	public void DropPin () {
-		GameObject pin = Instantiate(protestPin) as GameObject;
+		GameObject pin = Instantiate(protestPin);
 		pin.transform.SetParent(regionPanel.transform, false);
 		Vector2 dropPosition = new Vector2(Random.Range(-200, 200), Random.Range(-100, 200));
 		pin.transform.localPosition = dropPosition;

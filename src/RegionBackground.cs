@@ -16,8 +16,8 @@ public class RegionBackground : MonoBehaviour {
 	private float greenValue;
 	private Tips tips;
 	//Off colours
-	private Color32 redish = new Color32( (byte)179, (byte)65, (byte)44, (byte)255 );
-	private Color32 greenish = new Color32( (byte)91, (byte)163, (byte)63, (byte)255 );
+	private Color32 redish = new Color32( 179, 65, 44, 255 );
+	private Color32 greenish = new Color32( 91, 163, 63, 255 );
 
 	// Use this for initialization
 	void Start () {
