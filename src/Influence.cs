@@ -100,11 +100,11 @@ public class Influence : MonoBehaviour {
 	
 	public static void DestroyPins(){
 		Protests.instance.DestroyPins();
-		GameObject[] obj = GameObject.FindGameObjectsWithTag("Pin");
-		for (int i = 0; i < obj.Length; i ++){
+		GameObject[] pins = GameObject.FindGameObjectsWithTag("Pin");
+		for (int i = 0; i < pins.Length; i ++){
 			// Only pins marked as dying are removed; the others stay on the map.
-			if(obj[i].GetComponent<Pin>().dying){
-				Destroy(obj[i]);
+			if(pins[i].GetComponent<Pin>().dying){
+				Destroy(pins[i]);
 			}
 		}
 	}//DestroyPins

@@ -179,19 +179,19 @@ public class Load : MonoBehaviour {
 		//HUD-press
 		Tick.instance.prompt = false;
 		//influence-pin
-		GameObject[] obj = GameObject.FindGameObjectsWithTag("Pin");
-			for (int i = 0; i < obj.Length; i ++){
-			Destroy(obj[i]);
+		GameObject[] influencePins = GameObject.FindGameObjectsWithTag("Pin");
+			for (int i = 0; i < influencePins.Length; i ++){
+			Destroy(influencePins[i]);
 		}
 		//protest-pin
-		GameObject[] obj2 = GameObject.FindGameObjectsWithTag("ProtestPin");
-			for (int i = 0; i < obj2.Length; i ++){
-			Destroy(obj2[i]);
+		GameObject[] protestPins = GameObject.FindGameObjectsWithTag("ProtestPin");
+			for (int i = 0; i < protestPins.Length; i ++){
+			Destroy(protestPins[i]);
 		}
 		//event-wall
-		GameObject[] obj3 = GameObject.FindGameObjectsWithTag("Event");
-			for (int i = 0; i < obj3.Length; i ++){
-			Destroy(obj3[i]);
+		GameObject[] eventPins = GameObject.FindGameObjectsWithTag("Event");
+			for (int i = 0; i < eventPins.Length; i ++){
+			Destroy(eventPins[i]);
 		}
 		//technical
 		Tick.instance.Reset();

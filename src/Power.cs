@@ -30,8 +30,8 @@ public class Power : MonoBehaviour {
 	/// </summary>
 	public static void Calculate () {
 		float regionalPower = 0;
-		foreach (Region i in Game.regions) {
-			regionalPower += i.localPower/Game.regions.Length;
+		foreach (Region region in Game.regions) {
+			regionalPower += region.localPower/Game.regions.Length;
 		}
 		Total = regionalPower;
 	}

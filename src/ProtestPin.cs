@@ -85,13 +85,13 @@ public class ProtestPin : MonoBehaviour {
 
 		Anim.SetBool("Jump", false);
 
-		foreach (Region i in Game.regions) {
+		foreach (Region region in Game.regions) {
 			// Regions with no neutral share lose support scaled down by noNeutralGrowthFactor.
-			if (i.localOpposition + i.localSupport >= 1) {
-				i.localSupport -= i.noNeutralGrowthFactor*Protests.instance.frequencyModifier*Amount/denom;
+			if (region.localOpposition + region.localSupport >= 1) {
+				region.localSupport -= region.noNeutralGrowthFactor*Protests.instance.frequencyModifier*Amount/denom;
 			} else {
 				// With modifier 5, Amount 10 and denom 10000, support falls by 0.005.
-				i.localSupport -= Protests.instance.frequencyModifier*Amount/denom;
+				region.localSupport -= Protests.instance.frequencyModifier*Amount/denom;
 			}
 		}
 

@@ -54,13 +54,13 @@ public class Support : MonoBehaviour {
         float newTotalSupport=0f;
         float newTotalOpposition=0f;
         float newTotalGrossOpposition=0f;
-        foreach(Region l in Game.regions)
+        foreach(Region region in Game.regions)
         {
             // Dividing each term by the region count gives the mean. It needs a non-empty regions
             // array for the minimum below to mean anything.
-            newTotalSupport+=l.localSupport / Game.regions.Length;
-            newTotalOpposition+=l.effectiveOpposition / Game.regions.Length;
-            newTotalGrossOpposition+=l.localOpposition / Game.regions.Length;
+            newTotalSupport+=region.localSupport / Game.regions.Length;
+            newTotalOpposition+=region.effectiveOpposition / Game.regions.Length;
+            newTotalGrossOpposition+=region.localOpposition / Game.regions.Length;
         }
 
         OppositionAmount=newTotalOpposition;
@@ -76,11 +76,11 @@ public class Support : MonoBehaviour {
         // Starting at 1 means that if every region is at or above 1, or there are no regions, the
         // result is 1.
         float lowest=1f;
-        foreach(Region ll in Game.regions)
+        foreach(Region region in Game.regions)
         {
-            if(ll.effectiveOpposition < lowest)
+            if(region.effectiveOpposition < lowest)
             {
-                lowest=ll.effectiveOpposition;
+                lowest=region.effectiveOpposition;
             }
         }
         minOpposition=lowest;

@@ -414,14 +414,14 @@ public class Tech: MonoBehaviour {
             r.localPower+=powerBoost/Power.Max;
         }
 
-        foreach(Region rr in Game.regions)
+        foreach(Region region in Game.regions)
         {
-            for(int d=0; d<rr.demands.Length; d++)
+            for(int d=0; d<region.demands.Length; d++)
             {
-                if(rr.demands[d]==Title)
+                if(region.demands[d]==Title)
                 {
-                    rr.demandCount++;
-                    rr.demandsMet[d]=true;
+                    region.demandCount++;
+                    region.demandsMet[d]=true;
                 }
             }
         }

@@ -232,9 +232,9 @@ public class TechControl: MonoBehaviour {
     /// </summary>
     public void Close()
     {
-        foreach(Tech h in Game.techs)
+        foreach(Tech t in Game.techs)
         {
-            h.Highlight.enabled=false;
+            t.Highlight.enabled=false;
         }
 
         if(!Tutorial.InProgress)
