@@ -796,8 +796,7 @@ public class DecisionControl: MonoBehaviour
 			
 			else
 			{
-				GameObject temp = GameObject.Find(techName);
-				Tech tech = temp.GetComponent<Tech>();
+				Tech tech = GameObject.Find(techName).GetComponent<Tech>();
 				
 				if(tech.got == false)
 				{
@@ -838,8 +837,7 @@ public class DecisionControl: MonoBehaviour
 
 	public void MoveEventSlider(float value)
 	{
-		string temp = value.ToString("0");
-		maxCapText.text = temp;
+		maxCapText.text = value.ToString("0");
 
 		// Setting Cap too makes the new interval apply to the current cycle at once.
 		maxCap = value;

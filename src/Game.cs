@@ -89,14 +89,10 @@ public class Game : MonoBehaviour {
 		print("save game");
 		//param-game
 		PlayerPrefs.SetInt("gamesPlayed", gamesPlayed);
-		int mL = (mediumLocked) ? 1 : 0;
-		PlayerPrefs.SetInt("mediumLocked", mL);
-		int hL = (hardLocked) ? 1 : 0;
-		PlayerPrefs.SetInt("hardLocked", hL);
-		int gIP = (gameInProgress) ? 1 : 0;
-		PlayerPrefs.SetInt("gameInProgress", gIP);
-		int tIP = (Tutorial.InProgress) ? 1 : 0;
-		PlayerPrefs.SetInt("tutorialInProgress", tIP);
+		PlayerPrefs.SetInt("mediumLocked", (mediumLocked) ? 1 : 0);
+		PlayerPrefs.SetInt("hardLocked", (hardLocked) ? 1 : 0);
+		PlayerPrefs.SetInt("gameInProgress", (gameInProgress) ? 1 : 0);
+		PlayerPrefs.SetInt("tutorialInProgress", (Tutorial.InProgress) ? 1 : 0);
 		//game-reset
 		PlayerPrefs.SetInt("reset", 0);
 		//world-Simulator-Ideology
@@ -116,20 +112,17 @@ public class Game : MonoBehaviour {
 		PlayerPrefs.SetString("partyName", Name.partyName);
 		//world-Simulator-Tutorial
 		PlayerPrefs.SetInt("TutorialStep", Tutorial.instance.tutorialStep);
-		int runT = (Tutorial.instance.runTutorial) ? 1 : 0;
-		PlayerPrefs.SetInt("runTutorial", runT);
+		PlayerPrefs.SetInt("runTutorial", (Tutorial.instance.runTutorial) ? 1 : 0);
 		//achieve
 		foreach(Achievements a in AchievementControl.instance.achievements) {
 			// Exactly three flags per achievement, stored under the achievement name followed by
 			// the index 0, 1 or 2.
 			for(int q = 0; q < 3; q++) {
-				int f = (a.got[q]) ? 1 : 0;
-				PlayerPrefs.SetInt(a.name + q, f);
+				PlayerPrefs.SetInt(a.name + q, (a.got[q]) ? 1 : 0);
 			}
 		}
 		for(int w = 0; w < 3; w++) {
-			string str = "gamesWon" + w;
-			PlayerPrefs.SetInt(str, gamesWon[w]);
+			PlayerPrefs.SetInt("gamesWon" + w, gamesWon[w]);
 		}
 
 		//national levels
@@ -149,64 +142,51 @@ public class Game : MonoBehaviour {
 		PlayerPrefs.SetFloat("ElectionCount", Election.count);
 		PlayerPrefs.SetInt("GovLevel", govLevel);
 		//events
-		string s = "";
+		string timeline = "";
 		// Each entry is appended with nothing between, so LoadGame can only read it back one
 		// character per entry; entries must be single characters.
 		for(int q = 0; q < Timeline.instance.newsRead.Length; q++){
-			s += Timeline.instance.newsRead[q];
+			timeline += Timeline.instance.newsRead[q];
 		}
-		PlayerPrefs.SetString("Timeline", s);
-		string Q = "";
+		PlayerPrefs.SetString("Timeline", timeline);
+		string eventHistory = "";
 		foreach(bool b in Events.instance.eventTriggered){
-			Q += (b) ? "1" :"0"; 
+			eventHistory += (b) ? "1" :"0"; 
 		}
-		PlayerPrefs.SetString("EventHistory", Q);
+		PlayerPrefs.SetString("EventHistory", eventHistory);
 		//techs
 		foreach(Tech t in techs){
-			int f = t.got ? 1 : 0;
-			int K = t.known ? 1 : 0;
+			int got = t.got ? 1 : 0;
+			int known = t.known ? 1 : 0;
 			// Two characters: got then known, for example "10" means got and not known. The key is
 			// the tech's Title, so titles must be unique.
-			string h = f.ToString() + K.ToString();
-			PlayerPrefs.SetString(t.Title, h);
+			PlayerPrefs.SetString(t.Title, got.ToString() + known.ToString());
 		}
 		//regions
 		foreach(Region r in regions){
 			// Keys start with the GameObject name, so two regions with the same name would
 			// overwrite each other.
-			string str = r.gameObject.name + "LocalOpposition";
-			PlayerPrefs.SetFloat(str, r.localOpposition);
-			str = r.gameObject.name + "LocalSupport";
-			PlayerPrefs.SetFloat(str, r.localSupport);
-			str = r.gameObject.name + "LocalPower";
-			PlayerPrefs.SetFloat(str, r.localPower);
-			str = r.gameObject.name + "Demand1";
-			PlayerPrefs.SetString(str, r.demands[0]);
-			str = r.gameObject.name + "Demand2";
-			PlayerPrefs.SetString(str, r.demands[1]);
-			str = r.gameObject.name + "Demand3";
-			PlayerPrefs.SetString(str, r.demands[2]);
-			int i = (r.demandsMet[0]) ? 1 : 0;
-			str = r.gameObject.name + "Met" + 0;
-			PlayerPrefs.SetInt(str, i);
-			i = (r.demandsMet[1]) ? 1 : 0;
-			str = r.gameObject.name + "Met" + 1;
-			PlayerPrefs.SetInt(str, i);
-			i = (r.demandsMet[2]) ? 1 : 0;
-			str = r.gameObject.name + "Met" + 2;
-			PlayerPrefs.SetInt(str, i);
+			PlayerPrefs.SetFloat(r.gameObject.name + "LocalOpposition", r.localOpposition);
+			PlayerPrefs.SetFloat(r.gameObject.name + "LocalSupport", r.localSupport);
+			PlayerPrefs.SetFloat(r.gameObject.name + "LocalPower", r.localPower);
+			PlayerPrefs.SetString(r.gameObject.name + "Demand1", r.demands[0]);
+			PlayerPrefs.SetString(r.gameObject.name + "Demand2", r.demands[1]);
+			PlayerPrefs.SetString(r.gameObject.name + "Demand3", r.demands[2]);
+			PlayerPrefs.SetInt(r.gameObject.name + "Met" + 0, (r.demandsMet[0]) ? 1 : 0);
+			PlayerPrefs.SetInt(r.gameObject.name + "Met" + 1, (r.demandsMet[1]) ? 1 : 0);
+			PlayerPrefs.SetInt(r.gameObject.name + "Met" + 2, (r.demandsMet[2]) ? 1 : 0);
 		}
 		//decisions
-		string S = "";
+		string decisionsTriggered = "";
 		for(int j = 0; j < DecisionControl.instance.decisionTriggered.Length; j++){
 			if(DecisionControl.instance.decisionTriggered[j]){
-				S += "1";
+				decisionsTriggered += "1";
 			}
 			else{
-				S += "0";
+				decisionsTriggered += "0";
 			}
 		}
-		PlayerPrefs.SetString("decisionsTriggered", S);
+		PlayerPrefs.SetString("decisionsTriggered", decisionsTriggered);
 
 	}//SaveGame
 
@@ -218,17 +198,12 @@ public class Game : MonoBehaviour {
 		print("load game");
 		//param-game
 		gamesPlayed = PlayerPrefs.GetInt("gamesPlayed");
-		bool mL = (PlayerPrefs.GetInt("mediumLocked") == 1) ? true : false;
-		mediumLocked = mL;
-		bool hL = (PlayerPrefs.GetInt("hardLocked") == 1) ? true : false;
-		hardLocked = hL;
-		bool gIP = (PlayerPrefs.GetInt("gameInProgress") == 1) ? true : false;
-		gameInProgress = gIP;
-		bool tIP = (PlayerPrefs.GetInt("tutorialInProgress") == 1) ? true : false;
-		Tutorial.InProgress = tIP;
+		mediumLocked = (PlayerPrefs.GetInt("mediumLocked") == 1) ? true : false;
+		hardLocked = (PlayerPrefs.GetInt("hardLocked") == 1) ? true : false;
+		gameInProgress = (PlayerPrefs.GetInt("gameInProgress") == 1) ? true : false;
+		Tutorial.InProgress = (PlayerPrefs.GetInt("tutorialInProgress") == 1) ? true : false;
 		//game-reset
-		bool rst = (PlayerPrefs.GetInt("reset") == 1) ? true : false;
-		instance.reset = rst;
+		instance.reset = (PlayerPrefs.GetInt("reset") == 1) ? true : false;
 		//world-Simulator-Ideology
 		Ideology.capitalismCount = PlayerPrefs.GetInt("capitalismCount");
 		Ideology.socialismCount = PlayerPrefs.GetInt("socialismCount");
@@ -248,8 +223,7 @@ public class Game : MonoBehaviour {
 		Tutorial.instance.runTutorial = (PlayerPrefs.GetInt("runTutorial") == 1) ? true : false;
 		//achieve
 		for(int w = 0; w < 3; w++) {
-			string str = "gamesWon" + w;
-			gamesWon[w] = PlayerPrefs.GetInt(str);
+			gamesWon[w] = PlayerPrefs.GetInt("gamesWon" + w);
 		}
 
 		//national levels
@@ -268,8 +242,7 @@ public class Game : MonoBehaviour {
 		Game.Day = PlayerPrefs.GetInt("Day");
 		// Convert.ToInt64 throws on an empty string, so a save with no "Date" key stops the load
 		// at this point.
-		long temp = Convert.ToInt64(PlayerPrefs.GetString("Date"));
-		Tick.date = DateTime.FromBinary(temp);
+		Tick.date = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("Date")));
 		//elections
 		Election.count = PlayerPrefs.GetFloat("ElectionCount");
 		//government level
@@ -277,18 +250,18 @@ public class Game : MonoBehaviour {
 
 
 		//events
-		string s = PlayerPrefs.GetString("Timeline");
+		string timeline = PlayerPrefs.GetString("Timeline");
 		for(int q = 0; q < Timeline.instance.newsRead.Length; q++){
 			// A short saved string fills the remaining entries with "0", so adding timeline
 			// entries does not break an older save.
-			if(q < s.Length) Timeline.instance.newsRead[q] = s[q].ToString();
+			if(q < timeline.Length) Timeline.instance.newsRead[q] = timeline[q].ToString();
 			else Timeline.instance.newsRead[q] = "0";
 		}
-		string h = PlayerPrefs.GetString("EventHistory");
+		string eventHistory = PlayerPrefs.GetString("EventHistory");
 		// This runs over the saved length, not the array length, so the saved string must not be
 		// longer than eventTriggered.
-		for(int w = 0; w < h.Length; w++){
-			Events.instance.eventTriggered[w] = (int.Parse(h[w].ToString()) == 1) ? true : false;
+		for(int w = 0; w < eventHistory.Length; w++){
+			Events.instance.eventTriggered[w] = (int.Parse(eventHistory[w].ToString()) == 1) ? true : false;
 		}
 
 		//techs
@@ -296,35 +269,21 @@ public class Game : MonoBehaviour {
 			// Start runs before got and known are set. int.Parse throws if the saved string is
 			// shorter than two characters.
 			t.Start();
-			string str = PlayerPrefs.GetString(t.Title);
-			bool w = (int.Parse(str[0].ToString()) == 1) ? true : false;
-			t.got = w;
-			bool g = (int.Parse(str[1].ToString()) == 1) ? true : false;
-			t.known = g;
+			string gotKnown = PlayerPrefs.GetString(t.Title);
+			t.got = (int.Parse(gotKnown[0].ToString()) == 1) ? true : false;
+			t.known = (int.Parse(gotKnown[1].ToString()) == 1) ? true : false;
 		}
 		//regions
 		foreach(Region r in regions){
-			string s2 = r.gameObject.name + "LocalOpposition";
-			r.localOpposition = PlayerPrefs.GetFloat(s2);
-			s2 = r.gameObject.name + "LocalSupport";
-			r.localSupport = PlayerPrefs.GetFloat(s2);
-			s2 = r.gameObject.name + "LocalPower";
-			r.localPower = PlayerPrefs.GetFloat(s2);
-			s2 = r.gameObject.name + "Demand1";
-			r.demands[0] = PlayerPrefs.GetString(s2);
-			s2 = r.gameObject.name + "Demand2";
-			r.demands[1] = PlayerPrefs.GetString(s2);
-			s2 = r.gameObject.name + "Demand3";
-			r.demands[2] = PlayerPrefs.GetString(s2);
-			s2 = r.gameObject.name + "Met" + 0;
-			bool q = (PlayerPrefs.GetInt(s2) == 1)  ? true : false;
-			r.demandsMet[0] = q;
-			s2 = r.gameObject.name + "Met" + 1;
-			q = (PlayerPrefs.GetInt(s2) == 1)  ? true : false;
-			r.demandsMet[1] = q;
-			s2 = r.gameObject.name + "Met" + 2;
-			q = (PlayerPrefs.GetInt(s2) == 1)  ? true : false;
-			r.demandsMet[2] = q;
+			r.localOpposition = PlayerPrefs.GetFloat(r.gameObject.name + "LocalOpposition");
+			r.localSupport = PlayerPrefs.GetFloat(r.gameObject.name + "LocalSupport");
+			r.localPower = PlayerPrefs.GetFloat(r.gameObject.name + "LocalPower");
+			r.demands[0] = PlayerPrefs.GetString(r.gameObject.name + "Demand1");
+			r.demands[1] = PlayerPrefs.GetString(r.gameObject.name + "Demand2");
+			r.demands[2] = PlayerPrefs.GetString(r.gameObject.name + "Demand3");
+			r.demandsMet[0] = (PlayerPrefs.GetInt(r.gameObject.name + "Met" + 0) == 1) ? true : false;
+			r.demandsMet[1] = (PlayerPrefs.GetInt(r.gameObject.name + "Met" + 1) == 1) ? true : false;
+			r.demandsMet[2] = (PlayerPrefs.GetInt(r.gameObject.name + "Met" + 2) == 1) ? true : false;
 			// tick runs after all fields of the region are restored, so it sees the loaded values.
 			r.tick();
 		}
@@ -332,9 +291,8 @@ public class Game : MonoBehaviour {
 		for(int j = 0; j < DecisionControl.instance.decisionTriggered.Length; j++){
 			// The loop index reaches each character, so the saved string must be at least as long
 			// as decisionTriggered.
-			string ds = PlayerPrefs.GetString("decisionsTriggered");
-			bool b = (int.Parse(ds[j].ToString()) == 1) ? true : false;
-			DecisionControl.instance.decisionTriggered[j] = b;
+			string decisionsTriggered = PlayerPrefs.GetString("decisionsTriggered");
+			DecisionControl.instance.decisionTriggered[j] = (int.Parse(decisionsTriggered[j].ToString()) == 1) ? true : false;
 		}
 
 		//tutorial

@@ -83,8 +83,7 @@ public class Influence : MonoBehaviour {
 		myButton.transform.SetParent(chartPanel.transform, false);
 		// The integer overload of Random.Range excludes the maximum, so x is in -200..199 and y in
 		// -100..199.
-		Vector2 v = new Vector2(Random.Range(-200, 200), Random.Range(-100, 200));
-		myButton.transform.localPosition = v;
+		myButton.transform.localPosition = new Vector2(Random.Range(-200, 200), Random.Range(-100, 200));
 		OrderPins.instance.Order();
 		myButton.SetActive(true);
 		Pin pin = myButton.GetComponent<Pin>();

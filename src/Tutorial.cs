@@ -134,8 +134,7 @@ public class Tutorial : MonoBehaviour {
                     Protests.instance.DropPin();
                     tutorialObject = GameObject.FindGameObjectWithTag("ProtestPin");
                     // Places the pin where the tutorial pointer expects it.
-                    Vector2 temp = new Vector2(240, 400);
-                    tutorialObject.transform.localPosition = temp;
+                    tutorialObject.transform.localPosition = new Vector2(240, 400);
 
                     pause += 1;
 
@@ -164,8 +163,7 @@ public class Tutorial : MonoBehaviour {
 
                 Influence.instance.DropPin(false);
                 tutorialObject = GameObject.FindGameObjectWithTag ("Pin");
-                Vector2 temp = new Vector2 (240, 400);
-                tutorialObject.transform.localPosition = temp;
+                tutorialObject.transform.localPosition = new Vector2(240, 400);
             }
 
             // stepStart lets a timed step act only once, even if tapped again during its Pause.
@@ -193,8 +191,7 @@ public class Tutorial : MonoBehaviour {
 				// Found by GameObject name; renaming the tech object breaks this step with a null
 				// reference.
 				tutorialObject = GameObject.Find ("Time for Change");
-				Tech temp = tutorialObject.GetComponent<Tech> ();
-				temp.LoadDetails ();
+				tutorialObject.GetComponent<Tech>().LoadDetails();
                 policyAudio.Play();
 
                 stepStart = false;
@@ -205,8 +202,7 @@ public class Tutorial : MonoBehaviour {
             if (steps[tutorialStep].name == "Ideology4")
             {
                 tutorialObject = GameObject.Find("Time for Change");
-                Tech temp = tutorialObject.GetComponent<Tech>();
-                temp.Action();
+                tutorialObject.GetComponent<Tech>().Action();
                 buyTechAudio.Play();
                 SnapPanel.instance.ScrollToMap();
                 SnapPanel.instance.PausePanel.SetActive(false);
@@ -226,8 +222,7 @@ public class Tutorial : MonoBehaviour {
 
                 tutorialObject = GameObject.Find("Palm Coast");
                 Tips.instance.NationalTips();
-				Region te = tutorialObject.GetComponent<Region>();
-				te.Tip();
+				tutorialObject.GetComponent<Region>().Tip();
                 regionAudio.Play();
 
                 Election.instance.panel.SetActive(true);
@@ -245,8 +240,7 @@ public class Tutorial : MonoBehaviour {
 
 			if (steps [tutorialStep].name == "Control3" && stepStart) {
 			    tutorialObject = GameObject.Find ("Veterans Fund");
-                Tech temp = tutorialObject.GetComponent<Tech> ();
-				temp.LoadDetails ();
+                tutorialObject.GetComponent<Tech>().LoadDetails();
                 policyAudio.Play();
                 stepStart = false;
 				StartCoroutine (Pause (0.5f));
@@ -256,8 +250,7 @@ public class Tutorial : MonoBehaviour {
             if (steps[tutorialStep].name == "Control4")
             {
                 tutorialObject = GameObject.Find("Veterans Fund");
-                Tech temp = tutorialObject.GetComponent<Tech>();
-                temp.Action();
+                tutorialObject.GetComponent<Tech>().Action();
                 buyTechAudio.Play();
                 Tick.pause = true;
             }
@@ -294,8 +287,7 @@ public class Tutorial : MonoBehaviour {
                 Tick.pause = false;
 
                 tutorialObject = GameObject.FindGameObjectWithTag("ProtestPin");
-                ProtestPin temp = tutorialObject.GetComponent<ProtestPin>();
-                temp.Click();
+                tutorialObject.GetComponent<ProtestPin>().Click();
                 protestAudio.Play();
             }
 
