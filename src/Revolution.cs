@@ -58,7 +58,7 @@ public class Revolution : MonoBehaviour {
 		flameTint = flames.GetComponent<Image>().color;
 
 		// One six-hundredth per increase, so Effect reaches 1 after 600 increases.
-		Growth = 0.0016666667f;
+		Growth = 1f / 600f;
 	}
 
 	public void Reset () {
