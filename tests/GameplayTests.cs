@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job, played with the commands of README's command table.</summary>
-public class JobTests {
+/// <summary>One test for each part of the game a player reaches, played with the commands of README's command table.</summary>
+public class GameplayTests {
 
 	static string Saved { get { return File.ReadAllText(Path.Combine(Application.dataPath, "PlayerPrefs.json")); } }
 
