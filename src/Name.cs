@@ -46,11 +46,11 @@ public class Name : MonoBehaviour {
 			partyName += NameData["prefix"][prefixCount].ToString();
 			partyName += " ";
 		}
-		prefixCount = UnityEngine.Random.Range(0, NameData["adjective"].Count);
-		partyName += NameData["adjective"][prefixCount].ToString();
+		adjectiveCount = UnityEngine.Random.Range(0, NameData["adjective"].Count);
+		partyName += NameData["adjective"][adjectiveCount].ToString();
 		partyName += " ";
-		prefixCount = UnityEngine.Random.Range(0, NameData["noun"].Count);
-		partyName += NameData["noun"][prefixCount].ToString();
+		nounCount = UnityEngine.Random.Range(0, NameData["noun"].Count);
+		partyName += NameData["noun"][nounCount].ToString();
 		inputField.text = partyName;
 		printMe = partyName;
 		NamePanel.SetActive(true);
