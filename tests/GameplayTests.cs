@@ -542,7 +542,5 @@ public class GameplayTests {
 		Play.Start(keep: true);
 		Assert.False(Tutorial.instance.runTutorial);
 		Assert.True(Tutorial.instance.controlPanelButton.enabled);
-		Influence.Increase(20);
-		Play.Do("wait 2");
 	}
 }
